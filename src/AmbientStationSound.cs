@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class AmbientStationSound : MonoBehaviour {
+	public AudioSource[] anouncement=new AudioSource[1]; // 0 - train aprroach
+	private Coroutine c;
+	void Start(){
+		c=StartCoroutine (Sound ());	
+	}
+	void Update(){}
+	/// <summary>
+	/// Waits 5 s, plays announcement 0, polls every second until it ends, then repeats.
+	/// </summary>
+	IEnumerator Sound(){	
+		while (true) {			
+			yield return new WaitForSeconds(5);
+			anouncement[0].Play ();
+			while (anouncement[0].isPlaying) {
+				yield return new WaitForSeconds(1);
+			}
+		}
+	}
+	void OnDestroy(){
+		if (c != null) {
+			StopCoroutine (c);
+		}
+	}
+}
