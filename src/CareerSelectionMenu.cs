@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using System.Collections;
 using System.Collections.Generic;
-using EA4S;
 using UnityEngine.SceneManagement;
 
 public class CareerSelectionMenu : MonoBehaviour

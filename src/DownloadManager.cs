@@ -16,4 +16,9 @@ public class DownloadManager : MonoBehaviour {
 	void Update () {
 	
 	}
+
+	public void ClearScreen () {
+		download_Tab.SetActive (false);
+		gameObject.SetActive (false);
+	}
 }

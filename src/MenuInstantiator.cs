@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ChartboostSDK;
-using PaperPlaneTools;
 using SA.Analytics.Google;
-using SA.Analytics.Analytics;
-using SA.Wrappers;
 
 
 public class MenuInstantiator : MonoBehaviour

@@ -3,6 +3,12 @@ using UnityEngine.UI;
 
 public class QuickModeMenu : MonoBehaviour {
 
+    // In the order of time_btns; LoadingScreen shows 09:00 to 21:00.
+    public enum TimeSelection { Morning, Noon, Afternoon, Sunset, Night }
+
+    // In the order of weather_btns, as WeatherInitialiser reads the index; no button has Snow.
+    public enum WeatherSelection { Sunny, Cloudy, Fog, Rain, Storm, Snow }
+
     public TopBar topBar;
     public BottomBar bottomBar;
 

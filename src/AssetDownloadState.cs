@@ -1,0 +1,4 @@
+public enum AssetDownloadState {
+	Not_downloading,
+	Downloading,
+}

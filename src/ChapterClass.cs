@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ChapterClass : MonoBehaviour {
+	public string chapter_name;
+	public string description;
+}

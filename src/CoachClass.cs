@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CoachClass : MonoBehaviour {
+	public string nameValue;
+	public string description;
+}

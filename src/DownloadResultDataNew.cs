@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DownloadResultDataNew {
+	public int id;
+	public bool success;
+	public GameObject asset;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GameController : MonoBehaviour {
+	public static TrackManager trackManager;
+}

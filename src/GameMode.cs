@@ -1,0 +1,4 @@
+public enum GameMode {
+	career_mode,
+	playnow,
+}

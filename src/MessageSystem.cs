@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MessageSystem : MonoBehaviour {
+	public void messageQueue(int message) {
+	}
+}

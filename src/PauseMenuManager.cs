@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PauseMenuManager : MonoBehaviour {
+	public GameObject pause_btn;
+
+	public void Init() {
+	}
+
+	public void MyUpdate() {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ReportMenuManager : MonoBehaviour {
+	public void Init() {
+	}
+}

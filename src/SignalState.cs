@@ -1,0 +1,6 @@
+public enum SignalState {
+	Red,
+	Yellow,
+	DoubleYellow,
+	Green,
+}

@@ -1,0 +1,6 @@
+public enum TrackItemType {
+	Train,
+	Compartment,
+	Platform,
+	Signal,
+}

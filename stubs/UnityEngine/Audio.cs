@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine (not the real engine): audio placeholders that keep state and play nothing.
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		internal float m_Length = 1f; // a blank placeholder lasts 1 s unless its .asset file says otherwise
+
+		internal AudioClip() { }
+		public float length { get { return m_Length; } }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		double playStart = -1;
+
+		// Playing lasts the clip's length in game seconds, or until Stop when looping.
+		public bool isPlaying
+		{
+			get
+			{
+				if (playStart < 0 || clip == null) return false;
+				return loop || Engine.time < playStart + clip.length - 1e-5;
+			}
+		}
+
+		public void Play() { playStart = clip != null ? Engine.time : -1; }
+		public void Stop() { playStart = -1; }
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+	}
+}
