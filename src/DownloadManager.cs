@@ -17,6 +17,10 @@ public class DownloadManager : MonoBehaviour {
 	
 	}
 
+	public void DrawScreen () {
+		gameObject.SetActive (true);
+	}
+
 	public void ClearScreen () {
 		download_Tab.SetActive (false);
 		gameObject.SetActive (false);
