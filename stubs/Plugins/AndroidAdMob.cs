@@ -32,7 +32,7 @@ public class AndroidAdMobController
 
 	public void ShowInterstitialAd()
 	{
-		PluginOutput.WriteLine("Ad: interstitial shown (unit " + InterstitialUnitId + ")");
+		UnityEngine.StandInPlayer.Out.WriteLine("Ad: interstitial shown (unit " + InterstitialUnitId + ")");
 	}
 }
 

@@ -12,7 +12,7 @@ namespace SA.Analytics.Google
 
 		public void SendView(string screenName)
 		{
-			PluginOutput.WriteLine("Analytics view: " + screenName);
+			UnityEngine.StandInPlayer.Out.WriteLine("Analytics view: " + screenName);
 		}
 	}
 }

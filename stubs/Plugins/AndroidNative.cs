@@ -4,7 +4,7 @@ public static class AndroidToast
 {
 	public static void ShowToastNotification(string text, int duration = 0)
 	{
-		PluginOutput.WriteLine("Toast: " + text);
+		UnityEngine.StandInPlayer.Out.WriteLine("Toast: " + text);
 	}
 }
 
@@ -17,7 +17,7 @@ public class AndroidMessage
 
 	public static AndroidMessage Create(string title, string message)
 	{
-		PluginOutput.WriteLine("Dialog: " + title + ": " + message);
+		UnityEngine.StandInPlayer.Out.WriteLine("Dialog: " + title + ": " + message);
 		return new AndroidMessage(title, message);
 	}
 }

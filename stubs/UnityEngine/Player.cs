@@ -17,6 +17,9 @@ namespace UnityEngine
 
 		public static bool IsQuit { get { return Engine.quit; } }
 
+		// Where the running command's output goes (the console outside a command).
+		public static TextWriter Out { get { return Engine.Out; } }
+
 		// Scene index = registration order; buildRoots creates the scene's root objects.
 		public static void RegisterScene(string name, Action buildRoots)
 		{
