@@ -20,9 +20,47 @@ public class UIManager : MonoBehaviour {
 	public AssetDownloadState downloadState;
 	public Color selectionColor, unselectionColor, lockedselectionColor;
 
+	/// <summary>
+	/// Takes the StaticLabels texts while every screen is still shown, so their labels are
+	/// translated too; then hides the screens and bars and draws the main menu.
+	/// </summary>
 	public void Init() {
+		selectLanguage = Menu.MenuScene.GetComponent<SelectLanguage>();
+		selectLanguage.Init();
+		// Kept across scene loads: the track scene asks it for the banner.
+		if (adObject == null) {
+			adObject = new GameObject("AdObject").AddComponent<AdScript>();
+			DontDestroyOnLoad(adObject.gameObject);
+		}
+		for (int i = 0; i < MenuList.Length; i++)
+			MenuList[i].SetActive(false);
+		topBar.SetActive(false);
+		bottomBar.SetActive(false);
+		DrawMenu(MenuType.mainMenu);
 	}
 
+	/// <summary>
+	/// Shows the screen of that type; the screen left is cleared by its own code before it calls
+	/// this.
+	/// </summary>
 	public void DrawMenu(MenuType menu) {
+		previousMenu = currentMenu;
+		currentMenu = menu;
+		GameObject screen = MenuList[(int)menu];
+		switch (menu) {
+			case MenuType.mainMenu: screen.GetComponent<MainMenu>().DrawScreen(); break;
+			case MenuType.CarrierSelectionMenu: screen.GetComponent<CareerSelectionMenu>().DrawScreen(); break;
+			case MenuType.carrierlevelselection: screen.GetComponent<CareerLevelSelections>().DrawScreen(); break;
+			case MenuType.timeSelectionMenu: screen.GetComponent<QuickModeMenu>().DrawScreen(); break;
+			case MenuType.EngineSelectionMenu: screen.GetComponent<EngineSelectionMenu>().DrawScreen(); break;
+			case MenuType.CompartmentSelectionMenu: screen.GetComponent<CoachSelectionMenu>().DrawScreen(); break;
+			case MenuType.RouteSelectionMenu: screen.GetComponent<RouteSelectionMenu>().DrawScreen(); break;
+			case MenuType.LoadingScreen: screen.GetComponent<LoadingScreen>().DrawScreen(); break;
+			case MenuType.optionsMenu: screen.GetComponent<OptionsMenu>().DrawScreen(); break;
+			case MenuType.downloadManager: screen.GetComponent<DownloadManager>().DrawScreen(); break;
+			case MenuType.downloadList: screen.GetComponent<DownloadList>().DrawScreen(); break;
+			case MenuType.driveSelection: screen.GetComponent<DriveSelection>().DrawScreen(); break;
+			case MenuType.express: screen.GetComponent<ExpressModeMenu>().DrawScreen(); break;
+		}
 	}
 }

@@ -11,15 +11,16 @@ namespace UnityEngine
 		// By file: the same asset object each time.
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-		// <path>.prefab (a GameObject asset) or <path>.asset (an art placeholder); null when neither is there.
+		// <path>.prefab (a GameObject asset), <path>.asset (an art placeholder) or <path>.txt (a TextAsset); null when none is there.
 		public static Object Load(string path)
 		{
 			string dir = Path.Combine(Application.rootPath, "Resources");
-			string file = FindFile(dir, path + ".prefab") ?? FindFile(dir, path + ".asset");
+			string file = FindFile(dir, path + ".prefab") ?? FindFile(dir, path + ".asset") ?? FindFile(dir, path + ".txt");
 			if (file == null) return null;
 			Object o;
 			if (cache.TryGetValue(file, out o) && o != null) return o;
-			o = file.EndsWith(".prefab") ? PrefabLoader.LoadFile(file) : LoadPlaceholder(file);
+			if (file.EndsWith(".txt")) o = new TextAsset(File.ReadAllText(file)) { m_Name = Path.GetFileNameWithoutExtension(file) };
+			else o = file.EndsWith(".prefab") ? PrefabLoader.LoadFile(file) : LoadPlaceholder(file);
 			cache[file] = o;
 			return o;
 		}
@@ -67,5 +68,13 @@ namespace UnityEngine
 			if (o is AudioClip clip && words.Length > 1) clip.m_Length = float.Parse(words[1], CultureInfo.InvariantCulture);
 			return o;
 		}
+	}
+
+	// A text file in Resources.
+	public class TextAsset : Object
+	{
+		public readonly string text;
+
+		internal TextAsset(string text) { this.text = text; }
 	}
 }
