@@ -316,10 +316,9 @@ public class ExpressModeMenu : MonoBehaviour
         coachsImage.sprite = assetbundle_Engine_Coach[1].ThumbnailImage;
         for (int i = 0; i < assetbundle_Engine_Coach.Count; i++)
         {
-            if (assetbundle_Engine_Coach[i].downloadState != DownloadState.local)
+            if (assetbundle_Engine_Coach[i].downloadState != DownloadState.locked)
             {
-                // An asset counts as missing only if its state is not local and checkIfLocal also
-                // fails.
+                // An asset counts as missing only if it is not locked and checkIfLocal also fails.
                 if (!MenuITS.assetBundleDownload.checkIfLocal(assetbundle_Engine_Coach[i]))
                 {
                     assetbundle_Engine_Coach_NotDownload.Add(assetbundle_Engine_Coach[i]);

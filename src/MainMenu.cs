@@ -283,7 +283,7 @@ public class MainMenu : MonoBehaviour {
                     break;
                 case ButtonType.drivemode:
                     ClearScreen();
-                    MenuITS.uiManager.DrawMenu(MenuType.EngineSelectionMenu);
+                    MenuITS.uiManager.DrawMenu(MenuType.driveSelection);
                     break;
                 case ButtonType.storemode:
                     ClearScreen();
@@ -348,12 +348,12 @@ public class MainMenu : MonoBehaviour {
             CityClass cityData = city.GetComponent<CityClass>();
             if (cityData.stationid != -1)
             {
+                // Set afresh on every run, so a route deleted since the last one is left out.
+                cityData.isAvailable = false;
                 for (int r = 0; r < cityData.route_id.Count; r++)
                 {
                     if (routeinfo.routeClass[cityData.route_id[r]].GetComponent<AssetBundleClass>().downloadState == RouteDownload.Downloaded)
                     {
-                        // isAvailable is only ever set to true here and never reset, so a flag set
-                        // on an earlier run stays set.
                         city.GetComponent<CityClass>().isAvailable = true;
                     }
                 }

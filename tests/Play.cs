@@ -21,7 +21,7 @@ public static class Play
 	}
 
 	// Loads a scene the example registers (the menu unless named) and runs frames until it has started.
-	public static void Start(string scene = "Menu", int frames = 10)
+	public static void Start(string scene = "Menu", int frames = 60)
 	{
 		if (!registered)
 		{

@@ -170,7 +170,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		// Pointer down, one frame, pointer up, then click (a Button's onClick, a Toggle flips).
+		// Pointer down, one frame, pointer up, then click (a Button's onClick, a Toggle flips), one frame.
 		static void Click(string path, TextWriter w)
 		{
 			GameObject go = Resolve(path, g => g.GetComponent<Button>() != null || g.GetComponent<Toggle>() != null, "Button or Toggle", w);
@@ -181,6 +181,7 @@ namespace UnityEngine
 			if (go == null || !go.activeInHierarchy) return;
 			foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(data), "OnPointerUp");
 			foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(go)) Guard(() => h.OnPointerClick(data), "OnPointerClick");
+			RunFrames(1);
 		}
 
 		static void Set(string arg, TextWriter w)
