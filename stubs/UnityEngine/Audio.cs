@@ -12,7 +12,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
+		[SerializeField] float m_Volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
 		double playStart = -1;
@@ -26,6 +26,9 @@ namespace UnityEngine
 				return loop || Engine.time < playStart + clip.length - 1e-5;
 			}
 		}
+
+		// As Unity: kept within 0..1.
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
 		public void Play() { playStart = clip != null ? Engine.time : -1; }
 		public void Stop() { playStart = -1; }
