@@ -12,4 +12,10 @@ public class AssetBundleClass : MonoBehaviour {
 	public string local_link;
 	public float file_size;
 	public Sprite ThumbnailImage;
+
+	// A free server item whose bundle is stored on this device counts as downloaded.
+	void Awake() {
+		if (downloadState == DownloadState.local && MenuITS.assetBundleDownload != null && MenuITS.assetBundleDownload.checkIfLocal(this))
+			downloadState = DownloadState.fully_downloaded;
+	}
 }

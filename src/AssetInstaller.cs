@@ -224,11 +224,13 @@ public class AssetInstaller : MonoBehaviour {
     /// shared download state.
     /// </summary>
     public void OnDownloadComplete(DownloadResultDataNew _drdn) {
+        // Other loads and downloads report on the same event; only this install's result counts.
+        if (_drdn.id != Current_InstallAsset.id) return;
         MenuITS.assetBundleDownload.downloadResultEvent -= OnDownloadComplete;
         Debug.Log(string.Empty + _drdn.success);
         if (_drdn.success) {
             downloadstate = AssetDownloadState.Not_downloading;
-            assets.downloadState = DownloadState.fully_downloaded;
+            Current_InstallAsset.downloadState = DownloadState.fully_downloaded;
             Installed.SetActive(true);
             Install.gameObject.SetActive(false);
             Delete.gameObject.SetActive(true);
@@ -238,7 +240,7 @@ public class AssetInstaller : MonoBehaviour {
             Install.onClick.RemoveAllListeners();
             Update_Assets.onClick.RemoveAllListeners();
             // A count increase is sent only on success.
-            StartCoroutine(MenuITS.allAssetManager.SetDownloads(assets.id));
+            StartCoroutine(MenuITS.allAssetManager.SetDownloads(Current_InstallAsset.id));
             if (PlayerPrefs.GetInt("AssetState" + assets.id) == 1) {
                 PlayerPrefs.SetInt("AssetState" + assets.id, 0);
             }

@@ -53,7 +53,10 @@ public class ComingSoonFeature : MonoBehaviour {
 					Debug.Log("log downloaded");
 					comingSoonDataEvent.Invoke(csd);
 				}
-			} 
+			} else
+				// The listeners destroy this component when data comes; after a failed request it
+				// goes too, so the next request's listener is not added to this spent one.
+				Destroy(this);
 		}else if(comingSoonDataEvent != null){
 			Debug.Log("logged global data");
 			comingSoonDataEvent.Invoke(MenuITS.csd_global);

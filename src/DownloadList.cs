@@ -73,6 +73,8 @@ public class DownloadList : MonoBehaviour
 		ButtonArrangement ();
 
 		download.gameObject.SetActive (true);
+		// A listener left from an earlier visit would start a second download.
+		download.onClick.RemoveAllListeners ();
 		// The index is read when the button is clicked, not when the listener is added. On the
 		// first click it is 0.
 		download.onClick.AddListener (() => DownloadAll (assetsList[startingDownload]));
@@ -167,6 +169,8 @@ public class DownloadList : MonoBehaviour
 
 	public void OnDownloadComplete (DownloadResultDataNew _drdn)
 	{
+		// Other loads and downloads report on the same event; only this item's result counts.
+		if (_drdn.id != assets.id) return;
 		MenuITS.assetBundleDownload.downloadResultEvent -= OnDownloadComplete;
 		if (_drdn.success == true ) {
 			downloadstate = AssetDownloadState.Not_downloading;

@@ -211,6 +211,9 @@ public class MenuInstantiator : MonoBehaviour
 	
     public void OnDownloadComplete(DownloadResultDataNew _drdn)
     {
+        // Only the game info (500) and the infos (501..506) are loaded here; other results on the
+        // shared event are not this one's.
+        if (_drdn.id < MenuITS.GameInfoAssetBundle.id) return;
         // Detached on every result so each request gets exactly one callback.
         MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(OnDownloadComplete);
         if (_drdn.success)
