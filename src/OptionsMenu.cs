@@ -509,6 +509,8 @@ public class OptionsMenu : MonoBehaviour {
         // SupportSelectBtn, not in the SupportMenu enum.
         for (int j = 0; j < 7; j++) {
             int index = j;
+            // Init runs on every visit; without this each visit adds another handler.
+            support_btns[index].GetComponent<Button>().onClick.RemoveAllListeners();
             support_btns[index].GetComponent<Button>().onClick.AddListener(delegate {
                 SupportSelectBtn(index);
             });

@@ -153,6 +153,11 @@ public class MenuTests
 		Play.Do("click TopBar/Back");
 		Assert.Equal(MenuType.mainMenu, MenuITS.uiManager.currentMenu);
 		Has(Play.Show("MainMenu"), "PlayNow");
+		// A second visit opens a link once, not once a visit.
+		Play.Do("click Settings");
+		Play.Do("click Tabs/Support");
+		Assert.Equal(2, Play.Do("click SupportOptions/MoreGames").Split("OpenURL").Length);
+		Play.Do("click TopBar/Back");
 
 		Play.Start();
 		Assert.Equal(6, MenuITS.tierData.max_cars);
@@ -194,6 +199,18 @@ public class MenuTests
 		}
 		finally { Console.SetOut(console); }
 		Assert.Equal(2, output.ToString().Split("Toast: An exception has been encountered").Length);
+	}
+
+	// The menu's UI sounds are collected at start; volumeControl sets the engine volume.
+	[Fact]
+	public void UiSoundsAreCollectedAndTheVolumeFollowsVolumeControl()
+	{
+		Play.StartMenu(("Languages", 1));
+		Assert.Equal(2, UISoundManager.AS.Length);
+		UISoundManager.volumeControl(0);
+		Assert.Equal(0.05f, UISoundManager.engineVol);
+		UISoundManager.volumeControl(1);
+		Assert.Equal(0.3f, UISoundManager.engineVol);
 	}
 
 	[Fact]
