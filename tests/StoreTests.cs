@@ -217,7 +217,7 @@ public class StoreTests
 		HasNot(soon, "Scrollbar");
 		Do("click Tabs/Support", "click SupportOptions/Credits");
 		Play.Do("wait 0.3");
-		Has(Play.Show("CreditsMenu"), "PELDANO STUDIOS", "Scrollbar");
+		Has(Play.Show("CreditsMenu"), "Game design", "Scrollbar");
 		Server.Stop();
 		try
 		{
