@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Fetches items' bundles from the game's server and keeps them on this device under
-/// persistentDataPath/bundles/&lt;id&gt;.prefab; loads stored bundles, and shipped items from Resources.
+/// persistentDataPath/bundles/&lt;id&gt;.prefab; loads stored bundles, and shipped items from Resources
+/// (not_downloaded ones, and downloaded ones with no stored bundle whose local_link names a prefab there).
 /// </summary>
 public class AssetBundleDownload : MonoBehaviour {
 	public const string server = "http://peldano.in/ServerCom/TestApplication/";
@@ -22,7 +23,8 @@ public class AssetBundleDownload : MonoBehaviour {
 	}
 
 	public bool checkIfLocal(AssetBundleClass asset) {
-		return asset.downloadState == DownloadState.not_downloaded || File.Exists(LocalPath(asset.id));
+		return asset.downloadState == DownloadState.not_downloaded || File.Exists(LocalPath(asset.id))
+			|| (asset.downloadState == DownloadState.fully_downloaded && !string.IsNullOrEmpty(asset.local_link) && Resources.Load(asset.local_link) != null);
 	}
 
 	public bool deleteLocalData(AssetBundleClass asset) {
@@ -69,7 +71,7 @@ public class AssetBundleDownload : MonoBehaviour {
 
 	public void loadFromLocal(AssetBundleClass asset) {
 		loading++;
-		StartCoroutine(Load(asset.id, asset.downloadState == DownloadState.not_downloaded ? asset.local_link : null));
+		StartCoroutine(Load(asset.id, asset.downloadState == DownloadState.not_downloaded || !File.Exists(LocalPath(asset.id)) ? asset.local_link : null));
 	}
 
 	IEnumerator Load(int id, string link) {

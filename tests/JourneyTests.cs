@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The journey menus (issue 4) on a device where route 401 (the North Line, stations 1 to 4
-// through the Cikampek junction) is stored; its language is chosen.
+// The journey menus (issue 4) on a new device, with the route that comes with the game (401, the
+// North Line, stations 1 to 4 through the Cikampek junction); its language is chosen.
 public class JourneyTests
 {
 	static void Has(string text, params string[] parts) { foreach (string p in parts) Assert.Contains(p, text); }
@@ -19,10 +19,6 @@ public class JourneyTests
 	static void Start(params (string key, int value)[] prefs)
 	{
 		Play.NewDevice();
-		var d = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!Directory.Exists(Path.Combine(d.FullName, "Bundles"))) d = d.Parent;
-		Directory.CreateDirectory(Path.Combine(Play.DataPath, "bundles"));
-		File.Copy(Path.Combine(d.FullName, "Bundles", "401.prefab"), Path.Combine(Play.DataPath, "bundles", "401.prefab"));
 		StandInPlayer.Reset();
 		PlayerPrefs.SetInt("Languages", 1);
 		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
@@ -281,7 +277,7 @@ public class JourneyTests
 		Assert.InRange(Data.stationid.Count, 3, 4);
 	}
 
-	// A route taken off the device in the store is no longer offered.
+	// A route no longer on the device (a server route deleted in the store) is no longer offered.
 	[Fact]
 	public void ADeletedRoutesStationsAreNoLongerOffered()
 	{
@@ -289,7 +285,7 @@ public class JourneyTests
 		Do("click Drive", "click Express", "click BottomBar/Select");
 		Assert.Equal(4, Buttons("From").Length);
 		Do("click TopBar/Back");
-		MenuITS.assetBundleDownload.deleteLocalData(MenuITS.allAssetManager.GetAssetFromID(401));
+		MenuITS.allAssetManager.GetAssetFromID(401).downloadState = DownloadState.local;
 		Do("click BottomBar/Select");
 		Assert.Empty(Buttons("From"));
 	}

@@ -84,9 +84,6 @@ public class MenuTests
 		Play.NewDevice();
 		StandInPlayer.Reset();
 		PlayerPrefs.SetInt("Languages", 1);
-		// Play now drives a downloaded route only.
-		Directory.CreateDirectory(Path.Combine(Play.DataPath, "bundles"));
-		File.WriteAllText(Path.Combine(Play.DataPath, "bundles", "401.prefab"), "TrackSet0\n");
 		Play.Start();
 		Play.Do("click " + button);
 		Play.Do("wait 0.1");

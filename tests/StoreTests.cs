@@ -135,10 +135,14 @@ public class StoreTests
 		Assert.Equal(DownloadState.local, Item(203).downloadState);
 		Do("click TopBar/Back");
 		Has(Play.Show("Items/Chapter3"), "Status \"FREE\"");
-		Do("click Chapter1", "click AssetDetails/Delete");
+		// The route that comes with the game.
+		Do("click Routes");
+		Has(Play.Show("Items/North Line"), "Status \"INSTALLED\"");
+		Do("click North Line", "click AssetDetails/Delete");
 		Has(Play.Show("AssetDetails"), "Installed", "Delete [button]");
 		HasNot(Play.Show("AssetDetails"), "Install [button]");
-		Assert.Equal(DownloadState.not_downloaded, Item(201).downloadState);
+		Do("click TopBar/Back");
+		Has(Play.Show("Items/North Line"), "Status \"INSTALLED\"");
 	}
 
 	[Fact]

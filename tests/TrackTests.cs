@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The track scene (issues 6 and 7) on a device where route 401 (stations 1 and 2) was downloaded.
+// The track scene (issues 6 and 7) on route 401 (stations 1 and 2), which comes with the game.
 public class TrackTests
 {
 	static string Root
@@ -27,11 +27,10 @@ public class TrackTests
 		File.Copy(Path.Combine(Root, "Bundles", id + ".prefab"), Path.Combine(dir, id + ".prefab"), true);
 	}
 
-	// A new device holding the route's bundle, with the menu started and its language chosen.
+	// A new device, with the menu started and its language chosen.
 	static void Menu(params (string key, int value)[] prefs)
 	{
 		Play.NewDevice();
-		Store(401);
 		StandInPlayer.Reset();
 		foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
 		Play.Start();
@@ -76,7 +75,7 @@ public class TrackTests
 
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.01f, expected + 0.01f); }
 
-	// Issue 6, job 1: play now on the downloaded route loads its parts by the graphics level and
+	// Issue 6, job 1: play now on the shipped route loads its parts by the graphics level and
 	// its weather last; the loading screen's copy is on the scene's Canvas until then.
 	[Fact]
 	public void PlayNowLoadsTheRoute()
