@@ -9,6 +9,8 @@ public static class Program
 	{
 		Scenes.Register();
 		StandInPlayer.LoadScene("Menu");
+		// No player touches the screen before the app's first second has run.
+		StandInPlayer.RunFrames(30);
 		StandInPlayer.Run(Console.In, Console.Out);
 	}
 }

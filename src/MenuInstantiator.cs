@@ -148,14 +148,19 @@ public class MenuInstantiator : MonoBehaviour
             for (int i=0; i< 6; i++)
             {
                 tempInfo = null;
-                // For remote-backed bundles nothing is instantiated when the info is not local, so
-                // the wait below relies on a local copy existing.
+                // For remote-backed bundles an info that is not local (an earlier start left before
+                // it came) is fetched, so the wait below needs the server then.
                 if (MenuITS.GameInfoAssetBundle.downloadState != AssetBundleDownloadState.Not_uploaded)
                 {
                     if (MenuITS.assetBundleDownload.checkIfLocal(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>()))
                     {
                         MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
                         MenuITS.assetBundleDownload.loadFromLocal(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>());
+                    }
+                    else
+                    {
+                        MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+                        MenuITS.assetBundleDownload.downloadAsset(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>());
                     }
                 }
                 else 

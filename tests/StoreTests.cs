@@ -210,6 +210,28 @@ public class StoreTests
 		finally { Server.Start(ServerStandIn.Port); }
 	}
 
+	// A first start left during its check, after the game info came and before its infos did: the
+	// next start fetches the missing infos.
+	[Fact]
+	public void AStartLeftDuringTheCheckIsFinishedByTheNext()
+	{
+		Play.NewDevice();
+		StandInPlayer.Reset();
+		PlayerPrefs.SetInt("Languages", 1);
+		Server.Seconds = 1;
+		Play.Start(frames: 1);
+		for (int i = 0; i < 100 && !File.Exists(Stored(500)); i++) Play.Do("wait 0.1");
+		Assert.True(File.Exists(Stored(500)));
+		Assert.False(File.Exists(Stored(501)));
+		Server.Seconds = 0;
+		Play.Start();
+		Play.Do("wait 1");
+		Assert.True(MenuITS.allAssetManager != null);
+		Assert.Equal(2, Item(4).version);
+		Do("click Menu/Store");
+		Has(Play.Show("Items/CC 204"), "Status \"FREE\"");
+	}
+
 	[Fact]
 	public void ComingSoonAndCreditsShowTheServersDetails()
 	{
