@@ -194,6 +194,7 @@ public class DownloadList : MonoBehaviour
 			downloadstate = AssetDownloadState.Not_downloading;
 
 			// On failure startingDownload is not advanced, so the failed row is reset to FREE.
+			btns [startingDownload].transform.FindChild ("Model_Status0").gameObject.SetActive (true);
 			btns [startingDownload].transform.FindChild ("Model_Status0").GetComponent<Text> ().text= "FREE";
 			btns [startingDownload].transform.FindChild ("Status Symbol0").gameObject.SetActive (false);
 		}
@@ -202,6 +203,7 @@ public class DownloadList : MonoBehaviour
 		} else {
 			btns [startingDownload].transform.FindChild ("Progress Bar").gameObject.SetActive (false);
 			download.gameObject.SetActive(true);
+			download.onClick.AddListener (() => DownloadAll (assetsList[startingDownload]));
 		}
 	}
 	

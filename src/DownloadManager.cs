@@ -28,7 +28,8 @@ public class DownloadManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	
+		if (Input.GetKeyUp (KeyCode.Escape))
+			BackButton ();
 	}
 
 	public void DrawScreen () {
@@ -69,8 +70,8 @@ public class DownloadManager : MonoBehaviour {
 			row.transform.parent = download_Tab.transform;
 			MenuITS.uiManager.AssetInstaller.AssetClass (asset);
 			row.Model_Name.text = MenuITS.uiManager.AssetInstaller.AssetName;
-			row.Model_Category.text = type.ToString ().ToUpper ();
-			row.Status.text = statusText [status];
+			row.Model_Category.text = SelectLanguage.messageTranslate (type.ToString ().ToUpper ());
+			row.Status.text = SelectLanguage.messageTranslate (statusText [status]);
 			row.Status_Image.sprite = statusSymbols [status];
 			row.ThumbNail.sprite = asset.ThumbnailImage;
 			row.GetComponent<Button> ().onClick.AddListener (() => MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen (index, MenuITS.assetBundleDownload.checkIfLocal (asset), asset));
@@ -88,9 +89,12 @@ public class DownloadManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// From an item's screen back to the list, from the list to the screen that opened the store.
+	/// From an item's screen back to the list, from the list to the screen that opened the store;
+	/// refused while AssetInstaller's download runs, as DownloadList refuses it.
 	/// </summary>
 	public void BackButton () {
+		if (AssetInstaller.downloadstate == AssetDownloadState.Downloading)
+			return;
 		if (MenuITS.uiManager.currentMenu == MenuType.downloadmanagerdetails) {
 			DrawScreen ();
 		} else {

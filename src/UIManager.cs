@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class UIManager : MonoBehaviour {
 	public static SelectLanguage selectLanguage;
@@ -21,12 +22,14 @@ public class UIManager : MonoBehaviour {
 	public Color selectionColor, unselectionColor, lockedselectionColor;
 
 	/// <summary>
-	/// Takes the StaticLabels texts while every screen is still shown, so their labels are
-	/// translated too; then hides the screens and bars and draws the main menu.
+	/// Takes the StaticLabels texts while every screen and the rating prompts are still shown, so
+	/// their labels are translated too; then hides them and the bars and draws the main menu.
 	/// </summary>
 	public void Init() {
 		selectLanguage = Menu.MenuScene.GetComponent<SelectLanguage>();
 		selectLanguage.Init();
+		mainmenu.rateMenu.SetActive(false);
+		mainmenu.suggestionMenu.SetActive(false);
 		// Kept across scene loads: the track scene asks it for the banner.
 		if (adObject == null) {
 			adObject = new GameObject("AdObject").AddComponent<AdScript>();
@@ -37,6 +40,14 @@ public class UIManager : MonoBehaviour {
 		topBar.SetActive(false);
 		bottomBar.SetActive(false);
 		DrawMenu(MenuType.mainMenu);
+	}
+
+	// The start-up check's bar (MenuInstantiator sets downloadState): shown, with the download's
+	// progress, while the check downloads.
+	void Update() {
+		loadingBarDisplay = downloadState == AssetDownloadState.Downloading;
+		LoadingBar.SetActive(loadingBarDisplay);
+		LoadingBar.GetComponent<Image>().fillAmount = DownloadInstance.progressvalue;
 	}
 
 	/// <summary>

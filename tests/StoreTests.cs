@@ -259,19 +259,57 @@ public class StoreTests
 
 	// Download state rules.
 
+	// Back is refused while an install runs, so its result lands on its own item's screen.
 	[Fact]
-	public void ASecondInstallWhileOneRunsIsRefused()
+	public void BackIsRefusedWhileAnInstallRuns()
 	{
 		Start();
 		Server.Seconds = 1;
-		Do("click Menu/Store", "click CC 204", "click AssetDetails/Install", "click TopBar/Back", "click Coaches", "click Freight", "click AssetDetails/Install");
-		Has(Play.Show("AssetDetails"), "Name \"FREIGHT WAGONS\"", "Install [button]");
-		HasNot(Play.Show("AssetDetails"), "Progress");
+		Do("click Menu/Store", "click CC 204", "click AssetDetails/Install", "click TopBar/Back");
+		Assert.Equal(MenuType.downloadmanagerdetails, MenuITS.uiManager.currentMenu);
+		Has(Play.Show("AssetDetails"), "Name \"CC 204\"", "Progress");
 		Play.Do("wait 1.5");
+		Do("click TopBar/Back", "click Coaches", "click Freight");
+		Has(Play.Show("AssetDetails"), "Name \"FREIGHT WAGONS\"", "Install [button]");
+		HasNot(Play.Show("AssetDetails"), "Installed");
 		Assert.True(File.Exists(Stored(4)));
-		Assert.False(File.Exists(Stored(104)));
-		Assert.Equal(DownloadState.fully_downloaded, Item(4).downloadState);
 		Assert.Equal(DownloadState.local, Item(104).downloadState);
+	}
+
+	// DOWNLOAD ALL after a failed download starts the remaining downloads again.
+	[Fact]
+	public void AFailedDownloadListCanBeStartedAgain()
+	{
+		Start();
+		PlayerPrefs.SetInt("ChapterLevelUnlock03", 1);
+		Do("click Career", "click BottomBar/Select", "click LEVELS4", "click BottomBar/Select");
+		Server.Stop();
+		try
+		{
+			Do("click DownloadList/Download");
+			Play.Do("wait 0.3");
+		}
+		finally { Server.Start(ServerStandIn.Port); }
+		Has(Play.Show("DownloadList 1"), "Model_Status0 \"FREE\"");
+		Do("click DownloadList/Download");
+		Play.Do("wait 0.5");
+		Assert.Equal(3, Play.Show("DownloadList").Split("\"INSTALLED\"").Length);
+	}
+
+	// The start-up check's bar shows the download's progress while it runs, and hides after.
+	[Fact]
+	public void TheStartUpCheckShowsItsProgress()
+	{
+		Play.NewDevice();
+		StandInPlayer.Reset();
+		PlayerPrefs.SetInt("Languages", 1);
+		Server.Seconds = 1;
+		Play.Start(frames: 1);
+		for (int i = 0; i < 100 && GameObject.Find("Menu/LoadingBar") == null; i++) Play.Do("wait 0.1");
+		Play.Do("wait 0.5");
+		Assert.InRange(GameObject.Find("Menu/LoadingBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.05f, 0.95f);
+		Play.Do("wait 3");
+		Assert.Null(GameObject.Find("Menu/LoadingBar"));
 	}
 
 	[Fact]
