@@ -62,6 +62,7 @@ public class GameController : MonoBehaviour {
 			trackManager.AddTrackItem(item);
 		}
 		Game.playerTrainManager = enginePoint.GetComponent<PlayerTrainManager>();
+		StationScript.train = enginePoint;
 		Game.playerTrainManager.messageSystem = messageSystem;
 		Game.playerTrainManager.speedometer = speedometer;
 		Game.playerTrainManager.SetDoorTargets();

@@ -13,7 +13,7 @@ public class PauseMenuManager : MonoBehaviour {
 		pauseMenu.SetActive(false);
 		pause_btn.GetComponent<Button>().onClick.AddListener(() => { Pause(true); });
 		resume_btn.onClick.AddListener(() => { Pause(false); });
-		menu_btn.onClick.AddListener(() => { Application.LoadLevel("Menu"); });
+		menu_btn.onClick.AddListener(() => { Time.timeScale = 1; Application.LoadLevel("Menu"); });
 	}
 
 	public void MyUpdate() {
@@ -22,9 +22,12 @@ public class PauseMenuManager : MonoBehaviour {
 		}
 	}
 
-	// The train's sounds are muted while paused.
+	// Nothing in the scene moves while paused; with time stopped the train's sounds cannot fade
+	// out, so the listener is silenced as the loading screen does.
 	void Pause(bool paused) {
 		pauseMenu.SetActive(paused);
+		Time.timeScale = paused ? 0 : 1;
+		AudioListener.volume = paused ? 0 : 1;
 		Game.playerTrainManager.soundManager.isMute = paused;
 	}
 }

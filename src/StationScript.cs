@@ -35,6 +35,8 @@ public class StationScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		maxPeople = 12; 
+		// The player's train is at this station within this distance of it (a platform's length).
+		distanceTrigger = 20;
 		// Randomly Set number of People Walking and Idle
 		peopleWalk = Random.Range(3, 4);
 		peopleSitting = Random.Range(3, 5);
@@ -146,9 +148,9 @@ public class StationScript : MonoBehaviour {
             state = 1;
         }
 
-        // State 1 is the only state that accepts the load key; Loadppl moves it to 3 and then 2,
-        // so a second press does nothing.
-        if (state == 1 && Input.GetKeyDown(KeyCode.L))
+        // State 1 is the only state that accepts the load key, and only while the player's train
+        // is at this station; Loadppl moves it to 3 and then 2, so a second press does nothing.
+        if (state == 1 && Input.GetKeyDown(KeyCode.L) && Vector3.Distance(train.transform.position, transform.position) <= distanceTrigger)
         {
                     loadP();
 				

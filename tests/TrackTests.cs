@@ -322,7 +322,7 @@ public class TrackTests
 	}
 
 	// Issue 7, job 2: track loops follow speed, the engine follows the throttle, brake noise only
-	// while moving; muted, the loops fade and the last one plays.
+	// while moving; paused, the listener is silent and the last loop plays.
 	[Fact]
 	public void TrainSoundsFollowTheDrive()
 	{
@@ -343,7 +343,7 @@ public class TrackTests
 		Assert.Equal(0, s.brake_sound.volume);
 		Play.Do("click pause");
 		Play.Do("wait 1");
-		Assert.All(s.TrackSounds.Take(6), a => Assert.Equal(0, a.volume));
+		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal(1, s.TrackSounds[6].volume);
 	}
 
@@ -369,6 +369,41 @@ public class TrackTests
 		Play.Do("key L");
 		Play.Do("wait 6");
 		Assert.Null(GameObject.Find("Jakarta/People"));
+	}
+
+	// L boards only the station that the player's train is at.
+	[Fact]
+	public void LBoardsOnlyTheStationTheTrainIsAt()
+	{
+		Drive();
+		Play.Do("key L");
+		Play.Do("wait 6");
+		Assert.Null(GameObject.Find("Jakarta/People"));
+		foreach (string station in new[] { "Bekasi", "Cirebon", "Semarang" })
+			Assert.NotNull(GameObject.Find(station + "/People"));
+	}
+
+	// Pause keeps the train's place and speed and the levers do nothing; Resume goes on from
+	// there, and Menu leaves with time running.
+	[Fact]
+	public void PauseStopsTheDrive()
+	{
+		Drive();
+		Play.Do("set throttle 10");
+		Play.Do("wait 4");
+		Play.Do("click pause");
+		float speed = PlayerTrainManager.speed, place = Distances()[0];
+		Play.Do("set brake 100");
+		Play.Do("wait 5");
+		Assert.Equal((speed, place), (PlayerTrainManager.speed, Distances()[0]));
+		Play.Do("set brake 0");
+		Play.Do("click resume");
+		Play.Do("wait 1");
+		Assert.True(PlayerTrainManager.speed > speed && Distances()[0] > place);
+		Play.Do("click pause");
+		Play.Do("click menu");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	// Issue 7, job 5: signals start red and tell their listeners every 1.5 to 3.2 s; a signal that

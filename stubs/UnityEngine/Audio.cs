@@ -17,20 +17,20 @@ namespace UnityEngine
 		public bool loop;
 		double playStart = -1;
 
-		// Playing lasts the clip's length in game seconds, or until Stop when looping.
+		// Playing lasts the clip's length in seconds (not scaled by Time.timeScale), or until Stop when looping.
 		public bool isPlaying
 		{
 			get
 			{
 				if (playStart < 0 || clip == null) return false;
-				return loop || Engine.time < playStart + clip.length - 1e-5;
+				return loop || Engine.unscaledTime < playStart + clip.length - 1e-5;
 			}
 		}
 
 		// As Unity: kept within 0..1.
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
-		public void Play() { playStart = clip != null ? Engine.time : -1; }
+		public void Play() { playStart = clip != null ? Engine.unscaledTime : -1; }
 		public void Stop() { playStart = -1; }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }

@@ -20,7 +20,8 @@ namespace UnityEngine
 		internal static readonly List<PendingDestroy> destroyQueue = new List<PendingDestroy>();
 		internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static int frameCount;
-		internal static double time { get { return frameCount / (double)FramesPerSecond; } }
+		internal static double time;      // game time: each frame adds Time.deltaTime (scaled by Time.timeScale)
+		internal static double unscaledTime { get { return frameCount / (double)FramesPerSecond; } }
 		internal static string pendingScene;
 		internal static int loadedLevel;
 		internal static string loadedLevelName = "";
@@ -204,6 +205,7 @@ namespace UnityEngine
 			}
 			Input.EndFrame();
 			frameCount++;
+			time += Time.timeScale / (double)FramesPerSecond;
 			// Frames run as fast as they can, except while a download is in flight: then at 30 a second of real time.
 			if (WWW.inFlight > 0)
 			{
@@ -306,6 +308,8 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingScene = null;
 			frameCount = 0;
+			time = 0;
+			Time.timeScale = 1f;
 			loadedLevel = 0;
 			loadedLevelName = "";
 			quit = false;
