@@ -52,6 +52,16 @@ public class StoreTests
 		Play.Do("wait 2");
 	}
 
+	// A new device with its language chosen, started with each bundle sent over a second.
+	static void FirstStartWithSlowBundles()
+	{
+		Play.NewDevice();
+		StandInPlayer.Reset();
+		PlayerPrefs.SetInt("Languages", 1);
+		Server.Seconds = 1;
+		Play.Start(frames: 1);
+	}
+
 	// The commands, then the frame that ends their Destroy calls; the output of the last.
 	static string Do(params string[] commands)
 	{
@@ -215,11 +225,7 @@ public class StoreTests
 	[Fact]
 	public void AStartLeftDuringTheCheckIsFinishedByTheNext()
 	{
-		Play.NewDevice();
-		StandInPlayer.Reset();
-		PlayerPrefs.SetInt("Languages", 1);
-		Server.Seconds = 1;
-		Play.Start(frames: 1);
+		FirstStartWithSlowBundles();
 		for (int i = 0; i < 100 && !File.Exists(Stored(500)); i++) Play.Do("wait 0.1");
 		Assert.True(File.Exists(Stored(500)));
 		Assert.False(File.Exists(Stored(501)));
@@ -300,11 +306,7 @@ public class StoreTests
 	[Fact]
 	public void TheStartUpCheckShowsItsProgress()
 	{
-		Play.NewDevice();
-		StandInPlayer.Reset();
-		PlayerPrefs.SetInt("Languages", 1);
-		Server.Seconds = 1;
-		Play.Start(frames: 1);
+		FirstStartWithSlowBundles();
 		for (int i = 0; i < 100 && GameObject.Find("Menu/LoadingBar") == null; i++) Play.Do("wait 0.1");
 		Play.Do("wait 0.5");
 		Assert.InRange(GameObject.Find("Menu/LoadingBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.05f, 0.95f);
