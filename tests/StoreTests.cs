@@ -52,6 +52,18 @@ public class StoreTests
 		Play.Do("wait 2");
 	}
 
+	// The commands with the server stopped, and the requests they started given time to fail.
+	static void Offline(params string[] commands)
+	{
+		Server.Stop();
+		try
+		{
+			Do(commands);
+			Play.Do("wait 0.3");
+		}
+		finally { Server.Start(ServerStandIn.Port); }
+	}
+
 	// A new device with its language chosen, started with each bundle sent over a second.
 	static void FirstStartWithSlowBundles()
 	{
@@ -250,14 +262,8 @@ public class StoreTests
 		Do("click Tabs/Support", "click SupportOptions/Credits");
 		Play.Do("wait 0.3");
 		Has(Play.Show("CreditsMenu"), "Game design", "Scrollbar");
-		Server.Stop();
-		try
-		{
-			Do("click Tabs/ComingSoon", "click ComingSoonOptions/Refresh");
-			Play.Do("wait 0.3");
-			HasNot(Play.Show("ComingSoonOptions"), "Container");
-		}
-		finally { Server.Start(ServerStandIn.Port); }
+		Offline("click Tabs/ComingSoon", "click ComingSoonOptions/Refresh");
+		HasNot(Play.Show("ComingSoonOptions"), "Container");
 		Do("click ComingSoonOptions/Refresh");
 		Play.Do("wait 0.3");
 		Has(Play.Show("ComingSoonOptions"), "Version \"2.1\"");
@@ -289,13 +295,7 @@ public class StoreTests
 		Start();
 		PlayerPrefs.SetInt("ChapterLevelUnlock03", 1);
 		Do("click Career", "click BottomBar/Select", "click LEVELS4", "click BottomBar/Select");
-		Server.Stop();
-		try
-		{
-			Do("click DownloadList/Download");
-			Play.Do("wait 0.3");
-		}
-		finally { Server.Start(ServerStandIn.Port); }
+		Offline("click DownloadList/Download");
 		Has(Play.Show("DownloadList 1"), "Model_Status0 \"FREE\"");
 		Do("click DownloadList/Download");
 		Play.Do("wait 0.5");
@@ -319,13 +319,7 @@ public class StoreTests
 	{
 		Start();
 		Do("click Menu/Store", "click CC 204");
-		Server.Stop();
-		try
-		{
-			Do("click AssetDetails/Install");
-			Play.Do("wait 0.3");
-		}
-		finally { Server.Start(ServerStandIn.Port); }
+		Offline("click AssetDetails/Install");
 		Has(Play.Show("AssetDetails"), "Install [button]");
 		HasNot(Play.Show("AssetDetails"), "Installed", "Progress");
 		Assert.False(File.Exists(Stored(4)));
