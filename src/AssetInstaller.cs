@@ -275,14 +275,15 @@ public class AssetInstaller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reads the stored range index and moves it up one step when the count is 1000 or more times
-    /// the current divisor.
+    /// Sets the stored range index afresh for each count: from 0, it moves up a step while the count
+    /// is 1000 or more times the current divisor.
     /// </summary>
     public void GetDownloadCount(int id, int count) {
 
-        // With index 0 and a count of 2,500,000, 2500 is at least 1000, so the index becomes 1 and
-        // the label reads "2M".
-        if (count / downloadrange[PlayerPrefs.GetInt("DownloadRange")] >= 1000) {
+        // With a count of 2,500,000, 2500 is at least 1000, so the index becomes 1 and the label
+        // reads "2M"; a later count of 3,000 reads "3K".
+        PlayerPrefs.SetInt("DownloadRange", 0);
+        while (count / downloadrange[PlayerPrefs.GetInt("DownloadRange")] >= 1000) {
             int a = PlayerPrefs.GetInt("DownloadRange");
             PlayerPrefs.SetInt("DownloadRange", a += 1);
         }

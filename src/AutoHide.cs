@@ -53,7 +53,7 @@ public class AutoHide : MonoBehaviour {
 				sidebar.transform.localPosition = new Vector3 (sidebar.transform.localPosition.x -700* Time.fixedDeltaTime, sidebar.transform.localPosition.y, sidebar.transform.localPosition.z);
 			yield return null;
 		}
-		sidebar.transform.localPosition =new Vector3(-180,0,0);
+		if (isSidebarHiding) sidebar.transform.localPosition =new Vector3(-180,0,0);
 		yield return null;
 	}
 

@@ -153,6 +153,8 @@ public class CareerSelectionMenu : MonoBehaviour
             for (int i = 0; i < chapter.Length; i++) {
                 Destroy (chapter[i]);
             }
+            // Leaving the menu: a load still running is not shown; the next visit loads it again.
+            AllCompleted();
         }
         if (topBar) {
             topBar.gameObject.SetActive (false);

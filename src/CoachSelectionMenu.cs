@@ -97,9 +97,9 @@ public class CoachSelectionMenu : MonoBehaviour {
 		for (int i = 0; i < totalButtons; i++) {
 			btns [i] = Instantiate (Sample_Button) as Button;
 			btns [i].name = "coachButton" + (i + 1);
-			// Adds preferredHeight times the 1-based position. With a height of 100 and 3 buttons
-			// the total is 100+200+300 = 600, which is at most 750, so the scrollbar is hidden.
-			totalButton_Height += ((int)btns[i].GetComponent<LayoutElement> ().preferredHeight * (i +1)); 
+			// Adds each button's preferredHeight. With a height of 100 and 5 buttons the total is
+			// 500, which is at most 750, so the scrollbar is hidden.
+			totalButton_Height += ((int)btns[i].GetComponent<LayoutElement> ().preferredHeight); 
 			btns [i].gameObject.transform.parent = Button_Parent.transform;
 			btns [i].GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 		}
@@ -385,6 +385,9 @@ public class CoachSelectionMenu : MonoBehaviour {
 	public void ClearScreen ()
 	{
 		Menu.MenuSceneCamera.SetActive (false);
+		// Loads still running belong to this visit; the next one loads its coaches again.
+		MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
 		for (int i = 0; i < compartments.Length; i++) {
 			Destroy (compartments [i]);		
 		}

@@ -65,6 +65,7 @@ public class ComingSoonFeature : MonoBehaviour {
 	}
 
 	string getDataValue(string data, string index){
+		if (!data.Contains(index)) return string.Empty;
 		string value = data.Substring(data.IndexOf(index)+index.Length);
 		if (value.Contains("|")){
 			value = value.Remove(value.IndexOf("|"));

@@ -169,7 +169,7 @@ public class ExpressModeMenu : MonoBehaviour
                             // ordinary buttons have been seen.
                             btns.Add(ExpressbuttonList[btnnumber]);
                             ButtonAddListerner(null, 0, ExpressbuttonList[btnnumber]);
-                            if (j == 1)
+                            if (j == 0)
                             {
                                 Destroy(temp);
                             }
@@ -196,11 +196,13 @@ public class ExpressModeMenu : MonoBehaviour
                         btns.Add(ExpressbuttonList[btnnumber]);
                         ButtonAddListerner(null, 0, ExpressbuttonList[btnnumber]);
                         // When the second preset of a row is ordinary, the generated row container
-                        // is dropped.
+                        // is dropped; for the first, its sample button.
                         if (j == 1)
                         {
                             Destroy(temp);
                         }
+                        else
+                            Destroy(temp.transform.FindChild("SampleButtonsCategories" + j).gameObject);
                     }
                 }
             }
@@ -261,6 +263,7 @@ public class ExpressModeMenu : MonoBehaviour
         else
         {
             TempButton.transform.FindChild("Text").GetComponent<Text>().text = string.Empty + expressinfo.expressClass[i].name;
+            TempButton.onClick.RemoveAllListeners();
             TempButton.onClick.AddListener(() =>
             {
                 ButtonClicked(i);

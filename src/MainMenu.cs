@@ -382,6 +382,7 @@ public class MainMenu : MonoBehaviour {
         { 
             Traverse(fromRoutes[index]);
             toRoutes.Remove(fromRoutes[index]);
+            toRoutes.RemoveAll(city => city.GetComponent<CityClass>().stationid == -1);
         }
         if (type != 1)
         {
@@ -402,9 +403,8 @@ public class MainMenu : MonoBehaviour {
     }
 
     /// <summary>
-    /// Depth-first walk over both next and previous links. Nodes already in toRoutes are skipped,
-    /// but non-station nodes are never added, so a cycle passing only through junctions could
-    /// recurse without end.
+    /// Depth-first walk over both next and previous links. Nodes already in toRoutes are skipped;
+    /// junctions are added too, so each is walked once, and RandomCitySelection takes them out.
     /// </summary>
     public void Traverse(GameObject root)
     {
@@ -413,10 +413,7 @@ public class MainMenu : MonoBehaviour {
             GameObject next = root.GetComponent<CityClass>().next_cities[i].gameObject;
             if (toRoutes.Contains(next) == false)
             {
-                if (next.GetComponent<CityClass>().stationid != -1)
-                {
-                    toRoutes.Add(next);
-                }
+                toRoutes.Add(next);
                 Traverse(next);
             }
         }
@@ -425,54 +422,55 @@ public class MainMenu : MonoBehaviour {
             GameObject next = root.GetComponent<CityClass>().previous_cities[i].gameObject;
             if (toRoutes.Contains(next) == false)
             {
-                if (next.GetComponent<CityClass>().stationid != -1)
-                {
-                    toRoutes.Add(next);
-                }
+                toRoutes.Add(next);
                 Traverse(next);
             }
         }
     }
 
     /// <summary>
-    /// Follows the first link in the given direction and records each path that reaches dest. Each
-    /// branch gets its own copy of the path so sibling branches do not share cities.
+    /// Follows every link in the given direction and records each path that reaches dest; a path
+    /// ends there, or at a city it has passed already. Each branch gets its own copy of the path so
+    /// sibling branches do not share cities.
     /// </summary>
     public void TraverseTravelCity(CityClass root, CityClass dest, bool direction, RouteInfoMainMenu _Route)
     {
+        if (_Route.cities.Contains(root))
+            return;
         _Route.cities.Add(root);
         if (root == dest)
         {
             CityList_Route.Add(_Route);
+            return;
         }
         if (direction)
         {
-            if (root.next_cities.Count > 0)
+            for (int n = 0; n < root.next_cities.Count; n++)
             {
                 // A neighbour with stationid -1 is treated as a junction. The walk continues
                 // through its other branches, and the direction for each branch is set by whether
                 // that branch's route_id matches the route we came in on.
-                if (root.next_cities[0].stationid != -1)
+                if (root.next_cities[n].stationid != -1)
                 {
-                    TraverseTravelCity(root.next_cities[0], dest, direction, new RouteInfoMainMenu(_Route));
+                    TraverseTravelCity(root.next_cities[n], dest, direction, new RouteInfoMainMenu(_Route));
                 }
                 else
                 {
                     int value = 0;
-                    for (int i = 0; i < root.next_cities[0].next_cities.Count; i++)
+                    for (int i = 0; i < root.next_cities[n].next_cities.Count; i++)
                     {
-                        if (root == root.next_cities[0].next_cities[i])
+                        if (root == root.next_cities[n].next_cities[i])
                         {
-                            value = root.next_cities[0].route_id[i];
+                            value = root.next_cities[n].route_id[i];
                         }
                     }
 
-                    for (int i = 0; i < root.next_cities[0].next_cities.Count; i++)
+                    for (int i = 0; i < root.next_cities[n].next_cities.Count; i++)
                     {
-                        if (root != root.next_cities[0].next_cities[i])
+                        if (root != root.next_cities[n].next_cities[i])
                         {
                             bool dir = false;
-                            if (value == root.next_cities[0].route_id[i])
+                            if (value == root.next_cities[n].route_id[i])
                             {
                                 // With matching route ids, arriving on route 0 keeps the forward
                                 // direction; with different ids the direction flips.
@@ -483,7 +481,7 @@ public class MainMenu : MonoBehaviour {
                                 dir = value == 0 ? false : true;
                             }
                             Debug.Log("Dorection\t\t:\t" + dir);
-                            TraverseTravelCity(root.next_cities[0].next_cities[i], dest, dir, new RouteInfoMainMenu(_Route));
+                            TraverseTravelCity(root.next_cities[n].next_cities[i], dest, dir, new RouteInfoMainMenu(_Route));
                         }
                     }
                 }
@@ -491,28 +489,28 @@ public class MainMenu : MonoBehaviour {
         }
         else
         {
-            if (root.previous_cities.Count > 0)
+            for (int n = 0; n < root.previous_cities.Count; n++)
             {
-                if (root.previous_cities[0].stationid != -1)
+                if (root.previous_cities[n].stationid != -1)
                 {
-                    TraverseTravelCity(root.previous_cities[0], dest, direction, new RouteInfoMainMenu(_Route));
+                    TraverseTravelCity(root.previous_cities[n], dest, direction, new RouteInfoMainMenu(_Route));
                 }
                 else
                 {
                     int value = 0;
-                    for (int i = 0; i < root.previous_cities[0].previous_cities.Count; i++)
+                    for (int i = 0; i < root.previous_cities[n].next_cities.Count; i++)
                     {
-                        if (root == root.previous_cities[0].previous_cities[i])
+                        if (root == root.previous_cities[n].next_cities[i])
                         {
-                            value = root.previous_cities[0].route_id[i];
+                            value = root.previous_cities[n].route_id[i];
                         }
                     }
-                    for (int i = 0; i < root.previous_cities[0].next_cities.Count; i++)
+                    for (int i = 0; i < root.previous_cities[n].next_cities.Count; i++)
                     {
-                        if (root != root.previous_cities[0].next_cities[i])
+                        if (root != root.previous_cities[n].next_cities[i])
                         {
                             bool dir = false;
-                            if (value == root.previous_cities[0].route_id[i])
+                            if (value == root.previous_cities[n].route_id[i])
                             {
                                 dir = value == 0 ? true : false;
                             }
@@ -520,7 +518,7 @@ public class MainMenu : MonoBehaviour {
                             {
                                 dir = value == 0 ? false : true;
                             }
-                            TraverseTravelCity(root.previous_cities[0].next_cities[i], dest, dir, new RouteInfoMainMenu(_Route));
+                            TraverseTravelCity(root.previous_cities[n].next_cities[i], dest, dir, new RouteInfoMainMenu(_Route));
                         }
                     }
                 }

@@ -114,8 +114,8 @@ public class MenuInstantiator : MonoBehaviour
                 tempInfo = (GameObject)Instantiate(Resources.Load("GameInfo"));
             }
 
-            // Waits until OnDownloadComplete or the Resources load sets tempInfo; if a local load
-            // fails this loop never ends.
+            // Waits until OnDownloadComplete or the Resources load sets tempInfo; a failed load gives
+            // the copy that ships in Resources.
             while (tempInfo == null)
             {
                 yield return null;
@@ -250,6 +250,15 @@ public class MenuInstantiator : MonoBehaviour
 
                 MenuITS.uiManager.loadingBarDisplay = false;
                 MenuITS.uiManager.LoadingBar.SetActive(false);
+            }
+            else
+            {
+                // During Start the copy that ships in Resources stands in (the shipped game info
+                // names each info's prefab), so the start ends offline or with a damaged bundle.
+                string link = "GameInfo";
+                foreach (AssetBundleClass info in ((GameObject)Resources.Load("GameInfo")).GetComponentsInChildren<AssetBundleClass>())
+                    if (info.id == _drdn.id) link = info.local_link;
+                tempInfo = (GameObject)Instantiate(Resources.Load(link));
             }
             MenuITS.uiManager.downloadState = AssetDownloadState.Not_downloading;
         }

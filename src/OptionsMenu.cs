@@ -268,10 +268,12 @@ public class OptionsMenu : MonoBehaviour {
             int i = j;
             int l = j;
 
+            advanced_btns1[i].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns1[i].GetComponent<Button>().onClick.AddListener(delegate {
                 AdvancedSelectBtn(i, 0);
             });
 
+            advanced_btns2[l].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns2[l].GetComponent<Button>().onClick.AddListener(delegate {
                 AdvancedSelectBtn(l, 1);
             });
@@ -291,6 +293,10 @@ public class OptionsMenu : MonoBehaviour {
     /// </summary>
     public IEnumerator MoveSelect(int index, int toggle, bool graphics, OptionsMenuType option)
     {
+		// A tap while this selector's marker slides waits for that slide, so two slides never
+		// move one marker at once and it ends at the last tap.
+		while (option == OptionsMenuType.graphics ? graphicsElement : option == OptionsMenuType.language ? languageElement : advanced_is_selecting[index])
+			yield return null;
 		if (!advanced_is_selecting[index] || !graphicsElement || !languageElement) {
 			// The marker moves 1.5 units per frame. For example, from 2.4 to 12.4 takes 7 frames
 			// (2.4 + 7 × 1.5 = 12.9), and the snap afterwards sets it to exactly 12.4.
@@ -303,8 +309,8 @@ public class OptionsMenu : MonoBehaviour {
 				pos1 = -1.82f;
 				pos2 = 7.66f;
 				pos3 = 17.17f;
-				// The busy flag for this selector is set before the first yield and cleared after
-				// the animation.
+				// The busy flag for this selector is set before the slide's first yield and cleared
+				// after the animation.
 				graphicsElement = true;
 			} else if (option == OptionsMenuType.language) {
 				pos = language_btns_select.GetComponent<RectTransform> ();
@@ -337,7 +343,7 @@ public class OptionsMenu : MonoBehaviour {
 
 				// Center
 
-				while (pos.anchoredPosition.x > pos2) {
+				while (pos.anchoredPosition.x - speed > pos2) {
 					pos.anchoredPosition = new Vector2 (pos.anchoredPosition.x - speed, pos.anchoredPosition.y);
 					yield return null;
 				}
@@ -376,9 +382,11 @@ public class OptionsMenu : MonoBehaviour {
         master_volume.GetComponent<Slider>().value = PlayerPrefs.GetFloat("sound1") * 10;
         // Setting value above fires before these listeners are added, so loading the saved volumes
         // does not write them back.
+        engine_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
         engine_volume.GetComponent<Slider>().onValueChanged.AddListener(delegate {
             SoundSelectBtn(0);
         });
+        master_volume.GetComponent<Slider>().onValueChanged.RemoveAllListeners();
         master_volume.GetComponent<Slider>().onValueChanged.AddListener(delegate {
             SoundSelectBtn(1);
         });
@@ -415,6 +423,7 @@ public class OptionsMenu : MonoBehaviour {
 
         for (int j = 0; j < 9; j++) {
             int index = j;
+            camera_toggles[j].GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
             camera_toggles[j].GetComponent<Toggle>().onValueChanged.AddListener(delegate
             {
                 CameraSelectBtn(index);
@@ -444,16 +453,14 @@ public class OptionsMenu : MonoBehaviour {
         cominSoon_container.SetActive(false);
         // A fresh ComingSoonFeature is added per request. The handler unsubscribes and destroys it
         // once data arrives.
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(ComingSoonEventFired);
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(ComingSoonEventFired);
     }
 
     public void CreditsButton() {
         creditMenu.SetActive(true);
         menus[(int)OptionsMenuType.support].SetActive(false);
         credits_Container.SetActive(false);
-        gameObject.AddComponent<ComingSoonFeature>();
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(CreditsEventFired);
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(CreditsEventFired);
     }
 
     public void ComingSoonEventFired(ComingSoonData _csd)
@@ -567,11 +574,13 @@ public class OptionsMenu : MonoBehaviour {
 
 			if (j != 2) { 
 
+			graphicsObject[index].GetComponent<Button> ().onClick.RemoveAllListeners ();
 			graphicsObject[index].GetComponent<Button> ().onClick.AddListener (delegate {
 				GraphicSelectionBtn (index, index);
 			});
 
 			} else {
+				graphicsObject [index].GetComponent<Button> ().onClick.RemoveAllListeners ();
 				graphicsObject [index].GetComponent<Button> ().onClick.AddListener (delegate {
 					GraphicSelectionBtn (index, index);
 				});
@@ -593,6 +602,7 @@ public class OptionsMenu : MonoBehaviour {
             languageElement = false;
             int index = j;
 
+            lanuageObject[index].GetComponent<Button>().onClick.RemoveAllListeners();
             lanuageObject[index].GetComponent<Button>().onClick.AddListener(delegate
             {
                 LanguageSelectionBtn(index, index);

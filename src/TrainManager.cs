@@ -289,7 +289,7 @@ public class TrainManager : MonoBehaviour
                 coachlength.Add(coachModel_parent.transform.GetChild(i).gameObject);
             }
             // A type left at zero still gets one coach, so coachlength can be longer than
-            // no_of_compartments. The compartment array is sized to no_of_compartments.
+            // no_of_compartments; the compartment arrays are sized to coachlength below.
             if(value[i]==0)
             {
                 coachlength.Add(coachModel_parent.transform.GetChild(i).gameObject);
@@ -297,6 +297,8 @@ public class TrainManager : MonoBehaviour
 
         }
         count_comp =coachlength.Count;
+        compartment = new GameObject[count_comp];
+        compartmentpoints = new GameObject[count_comp];
         
         for (int i = 0; i < coachlength.Count; i++)
         {

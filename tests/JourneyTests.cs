@@ -147,6 +147,26 @@ public class JourneyTests
 		Assert.Equal(new[] { 4, 104 }, MenuITS.uiManager.downloadlist.assetsList.Select(a => a.id));
 	}
 
+	// A row holds the generated buttons of its own presets only.
+	[Fact]
+	public void ExpressRowsHoldOnlyTheirGeneratedPresets()
+	{
+		Start();
+		ExpressInfo info = MenuITS.allAssetManager.Infos[5].GetComponent<ExpressInfo>();
+		ExpressClass[] presets = info.expressClass;
+		// Progo (ordinary), then Argo Bromo and Sembrani: Progo's slot in the first row stays empty.
+		info.expressClass = new[] { presets[0], presets[2], presets[3] };
+		Do("click Drive", "click Express");
+		string row = Play.Show("ExpressModeMenu/List/SubMenu1");
+		Has(row, "SampleButtonsCategories1", "\"Argo Bromo\"");
+		HasNot(row, "SampleButtonsCategories0");
+		// Progo alone: no row.
+		Do("click TopBar/Back");
+		info.expressClass = new[] { presets[0] };
+		Do("click Express");
+		HasNot(Play.Show("ExpressModeMenu"), "SubMenu1");
+	}
+
 	[Fact]
 	public void EngineChoiceShowsStatsAndPreviewAndKeepsTheEngine()
 	{
@@ -275,6 +295,63 @@ public class JourneyTests
 		Assert.Equal(stations.Where(Data.stationid.Contains), Data.stationid);
 		Assert.Equal((stations[0], stations[3]), (Data.stationid[0], Data.stationid.Last()));
 		Assert.InRange(Data.stationid.Count, 3, 4);
+	}
+
+	// Cities of a graph the walk is tried on; Link makes b the next of a.
+	static CityClass City(int station, params int[] routes)
+	{
+		CityClass city = new GameObject("City" + station).AddComponent<CityClass>();
+		city.stationid = station;
+		city.route_id = routes.ToList();
+		return city;
+	}
+
+	static void Link(CityClass a, CityClass b) { a.next_cities.Add(b); b.previous_cities.Add(a); }
+
+	// A junction lists every neighbour in next (route_id follows it) and in previous.
+	static CityClass Junction(CityClass[] next, int[] routes, CityClass[] previous)
+	{
+		CityClass junction = City(-1, routes);
+		junction.next_cities = next.ToList();
+		junction.previous_cities = previous.ToList();
+		return junction;
+	}
+
+	// The stations of the journey that the walk draws from one city to another.
+	static int[] Walk(CityClass from, CityClass to)
+	{
+		MainMenu menu = MenuITS.uiManager.mainmenu;
+		menu.routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+		menu.fromRoutes = new List<GameObject> { from.gameObject };
+		menu.RandomCitySelection(0, 1);
+		menu.RandomCitySelection(menu.toRoutes.IndexOf(to.gameObject), 0);
+		Assert.DoesNotContain(-1, Data.stationid);
+		return new[] { Data.stationid[0], Data.stationid.Last() };
+	}
+
+	// Graphs the shipped route does not have: the walk ends on loops and follows every link.
+	[Fact]
+	public void TheRouteWalkEndsOnLoopsAndFollowsEveryLink()
+	{
+		Start();
+		// A circular line 1, 2, 3, and station 4 before 1 as its second previous link.
+		CityClass one = City(1, 0), two = City(2, 0), three = City(3, 0), four = City(4, 0);
+		Link(one, two); Link(two, three); Link(three, one); Link(four, one);
+		Assert.Equal(new[] { 1, 4 }, Walk(one, four));
+		// Two junctions side by side between stations 5 and 6.
+		CityClass five = City(5, 0), six = City(6, 0);
+		CityClass first = Junction(new[] { five }, new[] { 0, 0 }, new[] { five });
+		CityClass second = Junction(new[] { first, six }, new[] { 0, 0 }, new[] { first, six });
+		first.next_cities.Add(second); first.previous_cities.Add(second);
+		five.previous_cities.Add(first); six.previous_cities.Add(second);
+		Assert.Equal(new[] { 5, 6 }, Walk(five, six));
+		// A junction of three routes whose previous list runs in another order: from 7 (route 2)
+		// back into it, route 1 runs on forward to 10.
+		CityClass seven = City(7, 2), eight = City(8, 0), nine = City(9, 1), ten = City(10, 1);
+		CityClass junction = Junction(new[] { seven, eight, nine }, new[] { 2, 0, 1 }, new[] { eight, nine, seven });
+		seven.previous_cities.Add(junction); eight.previous_cities.Add(junction); nine.previous_cities.Add(junction);
+		Link(nine, ten);
+		Assert.Equal(new[] { 7, 10 }, Walk(seven, ten));
 	}
 
 	// A route no longer on the device (a server route deleted in the store) is no longer offered.

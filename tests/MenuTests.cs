@@ -174,6 +174,21 @@ public class MenuTests
 		Assert.Equal(0.4f, PlayerPrefs.GetFloat("sound1"));
 	}
 
+	// A row switched on and at once off again: the second slide waits for the first, and the
+	// marker ends at the last choice.
+	[Fact]
+	public void AGameplayRowSwitchedBackMidSlideEndsAtTheLastChoice()
+	{
+		Play.StartMenu(("Languages", 1));
+		Play.Do("click Settings");
+		Play.Do("wait 1");
+		Play.Do("click Row3/On");
+		Play.Do("click Row3/Off");
+		Play.Do("wait 1");
+		Assert.Equal(2.4f, MarkerX("Row3/Select"));
+		Assert.Equal(0, PlayerPrefs.GetInt("gameplay3"));
+	}
+
 	[Fact]
 	public void AdsAndExceptionReportsGoThroughThePlugins()
 	{

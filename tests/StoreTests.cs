@@ -11,12 +11,13 @@ static class ServerStandIn
 {
 	public static Server Server;
 	public static int Port;
+	public static string Counts;
 
 	[ModuleInitializer]
 	internal static void Start()
 	{
-		string counts = Path.Combine(Path.GetTempPath(), "trainsim-tests", "Downloads-" + Guid.NewGuid().ToString("N") + ".txt");
-		Server = new Server(Server.FindRoot(), counts, 0);
+		Counts = Path.Combine(Path.GetTempPath(), "trainsim-tests", "Downloads-" + Guid.NewGuid().ToString("N") + ".txt");
+		Server = new Server(Server.FindRoot(), Counts, 0);
 		Server.Start(0);
 		Port = Server.Port;
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
@@ -267,6 +268,44 @@ public class StoreTests
 		Do("click ComingSoonOptions/Refresh");
 		Play.Do("wait 0.3");
 		Has(Play.Show("ComingSoonOptions"), "Version \"2.1\"");
+	}
+
+	// Each item's count is shown in its own unit, whatever the item seen before it had.
+	[Fact]
+	public void EachDownloadCountShowsInItsOwnUnit()
+	{
+		Start();
+		File.WriteAllText(ServerStandIn.Counts, "4 2500000\n104 3000\n");
+		try
+		{
+			Do("click Menu/Store", "click CC 204");
+			Play.Do("wait 0.3");
+			Has(Play.Show("AssetDetails"), "Downloads \"2M\"");
+			Do("click TopBar/Back", "click Coaches", "click Freight");
+			Play.Do("wait 0.3");
+			Has(Play.Show("AssetDetails"), "Downloads \"3K\"");
+		}
+		finally { File.Delete(ServerStandIn.Counts); }
+	}
+
+	// A first start left after the game info came, then a start offline: the infos that did not
+	// come are the shipped ones, and the menu works.
+	[Fact]
+	public void AStartLeftDuringTheCheckIsFinishedOfflineWithTheShippedInfos()
+	{
+		FirstStartWithSlowBundles();
+		for (int i = 0; i < 100 && !File.Exists(Stored(500)); i++) Play.Do("wait 0.1");
+		Assert.False(File.Exists(Stored(501)));
+		Server.Seconds = 0;
+		Server.Stop();
+		try
+		{
+			Play.Start();
+			Play.Do("wait 1");
+			Do("click Menu/Store");
+			Has(Play.Show("Items/CC 204"), "Status \"FREE\"");
+		}
+		finally { Server.Start(ServerStandIn.Port); }
 	}
 
 	// Download state rules.

@@ -119,11 +119,13 @@ public class TrackTests
 	}
 
 	// The split's rule: a type whose share rounds to none still gets one coach, the largest share
-	// the rest.
-	[Fact]
-	public void CoachSplitGivesEachTypeOne()
+	// the rest; with 2 cars the largest share's rest is none, and it still gets one.
+	[Theory]
+	[InlineData(3)]
+	[InlineData(2)]
+	public void CoachSplitGivesEachTypeOne(int cars)
 	{
-		Drive(cars: 3);
+		Drive(cars: cars);
 		Assert.Equal(new[] { "Engine(Clone)", "ExecutiveCar(Clone)", "DiningCar(Clone)", "PowerCar(Clone)" }, Models());
 	}
 
