@@ -320,6 +320,9 @@ public class EngineSelectionMenu : MonoBehaviour {
 	public void ClearScreen()
 	{
 		Menu.MenuSceneCamera.SetActive(false);
+		// Loads still running belong to this visit; the next one loads its engines again.
+		MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+		MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
 		for (int i = 0; i < engines.Length; i++) {
 			Destroy (engines [i]);
 		}

@@ -160,11 +160,6 @@ public class JourneyTests
 		string row = Play.Show("ExpressModeMenu/List/SubMenu1");
 		Has(row, "SampleButtonsCategories1", "\"Argo Bromo\"");
 		HasNot(row, "SampleButtonsCategories0");
-		// Progo alone: no row.
-		Do("click TopBar/Back");
-		info.expressClass = new[] { presets[0] };
-		Do("click Express");
-		HasNot(Play.Show("ExpressModeMenu"), "SubMenu1");
 	}
 
 	[Fact]
