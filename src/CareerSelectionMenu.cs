@@ -185,8 +185,8 @@ public class CareerSelectionMenu : MonoBehaviour
         ButtonManagement();
     }
     public void AllCompleted(){
-        MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(LoadedFromLocal);
-        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= new AssetBundleDownload.DownloadResultCompleted(AllCompleted);
+        MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
     }
     public void InstantiateAbsentChapter()
     {
@@ -198,9 +198,9 @@ public class CareerSelectionMenu : MonoBehaviour
         {
             if (chapter[i] == null)
             {
-                // Download state 0 means the chapter ships in Resources and is instantiated at
-                // once from its local_link.
-                if ((int)careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().downloadState == 0)
+                // A not_downloaded chapter ships in Resources and is instantiated at once from
+                // its local_link.
+                if (careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().downloadState == DownloadState.not_downloaded)
                 {
                     chapter[i] = Instantiate(((GameObject)Resources.Load(careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().local_link)).gameObject);
                 }
@@ -221,8 +221,8 @@ public class CareerSelectionMenu : MonoBehaviour
         // visit.
         if (allChapteravailable)
         {
-            MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(LoadedFromLocal);
-            MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= new AssetBundleDownload.DownloadResultCompleted(AllCompleted);
+            MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+            MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
         }
 
 
@@ -234,7 +234,7 @@ public class CareerSelectionMenu : MonoBehaviour
         int temp = currentBtn;
         // Both available branches pass the chapter instance to the level screen; it may still be
         // null while its bundle loads, so progress is drawn only when it exists.
-        if ((int)careerinfo.chapterClass[currentBtn].GetComponent<AssetBundleClass>().downloadState == 0)
+        if (careerinfo.chapterClass[currentBtn].GetComponent<AssetBundleClass>().downloadState == DownloadState.not_downloaded)
         {
             bottomBar.select.SetActive(true);
             progressbarParent.SetActive(true);

@@ -95,7 +95,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 	public void ButtonArrangement ()
 	{
 		for (int i = 0; i < totalButtons; i++) {
-			btns [i] = Instantiate (Sample_Button) as Button;
+			btns [i] = Instantiate (Sample_Button);
 			btns [i].name = "coachButton" + (i + 1);
 			// Adds each button's preferredHeight. With a height of 100 and 5 buttons the total is
 			// 500, which is at most 750, so the scrollbar is hidden.

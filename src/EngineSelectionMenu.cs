@@ -53,7 +53,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 	public void Button_Arrangement() {
 		for (int i = 0; i < totalButtons; i++)
 		{
-			btns[i] = Instantiate(Sample_Button) as Button;
+			btns[i] = Instantiate(Sample_Button);
 			btns[i].name = "engineButton"+(i+1);
 			// This total is never reset, so each Init adds to what earlier calls already counted.
 			totalButton_Height += (int)btns[i].GetComponent<LayoutElement>().preferredHeight;

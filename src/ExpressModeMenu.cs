@@ -143,7 +143,7 @@ public class ExpressModeMenu : MonoBehaviour
         for (int i = 1; i <= numberbtnsParent; i++)
         {
             
-            GameObject temp = Instantiate(sambleButtonParent) as GameObject;
+            GameObject temp = Instantiate(sambleButtonParent);
             temp.name = "SubMenu" + i;
             temp.gameObject.transform.parent = buttonParent.transform;
             temp.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);

@@ -229,14 +229,14 @@ public class HumanMovement : MonoBehaviour {
             // Polls every 0.2 s until the train is ready for boarding.
             while (!isloaded)
             {
-                yield return new WaitForSeconds((float)0.2);
+                yield return new WaitForSeconds(0.2f);
             }
             if (type == 2)
             {
                 animator.SetInteger("animint", 3);
                 playingAnim = "sittostand";
                 // Waits 1.1 s so the stand-up animation plays before walking.
-                yield return new WaitForSeconds((float)1.1);
+                yield return new WaitForSeconds(1.1f);
             }
             float mintemp = Vector3.Distance(transform.position, possibleTargets[0].transform.position);
             target = possibleTargets[0];

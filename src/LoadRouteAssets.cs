@@ -39,8 +39,8 @@ public class LoadRouteAssets : MonoBehaviour
 
     public void AllCompleted()
     {
-        MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(LoadedFromLocal);
-        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= new AssetBundleDownload.DownloadResultCompleted(AllCompleted);
+        MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+        MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
     }
 
     public void InstantiateAbsentChapter()
@@ -48,8 +48,8 @@ public class LoadRouteAssets : MonoBehaviour
         // Stays true when no local load was started, so the handlers just added are removed again
         // instead of lingering on the shared downloader.
         bool otherwiseExit = true;
-        MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(LoadedFromLocal);
-        MenuITS.assetBundleDownload.DownloadResultCompletedEvent += new AssetBundleDownload.DownloadResultCompleted(AllCompleted);
+        MenuITS.assetBundleDownload.downloadResultEvent += LoadedFromLocal;
+        MenuITS.assetBundleDownload.DownloadResultCompletedEvent += AllCompleted;
         if (routeAssets == null)
         {
             // Bundles never uploaded to the remote have nothing to load, so this branch does
@@ -67,8 +67,8 @@ public class LoadRouteAssets : MonoBehaviour
         }
         if (otherwiseExit)
         {
-            MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(LoadedFromLocal);
-            MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= new AssetBundleDownload.DownloadResultCompleted(AllCompleted);
+            MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
+            MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
         }
     }
 
@@ -104,7 +104,7 @@ public class LoadRouteAssets : MonoBehaviour
 
 
 		// Weather setup is instantiated last and published through Game.weatherInitialiser.
-		GameObject tempWeatherInitialiser = Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject) as GameObject;
+		GameObject tempWeatherInitialiser = Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject);
 		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
 		yield return null;
 	}

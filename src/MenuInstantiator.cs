@@ -106,7 +106,7 @@ public class MenuInstantiator : MonoBehaviour
             // otherwise fall back to the copy in Resources.
             if (MenuITS.assetBundleDownload.checkIfLocal(MenuITS.GameInfoAssetBundle) && MenuITS.GameInfoAssetBundle.downloadState != AssetBundleDownloadState.Not_uploaded)
             {
-                MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+                MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
                 MenuITS.assetBundleDownload.loadFromLocal(MenuITS.GameInfoAssetBundle);
             }
             else 
@@ -154,12 +154,12 @@ public class MenuInstantiator : MonoBehaviour
                 {
                     if (MenuITS.assetBundleDownload.checkIfLocal(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>()))
                     {
-                        MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+                        MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
                         MenuITS.assetBundleDownload.loadFromLocal(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>());
                     }
                     else
                     {
-                        MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+                        MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
                         MenuITS.assetBundleDownload.downloadAsset(gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>());
                     }
                 }
@@ -220,12 +220,12 @@ public class MenuInstantiator : MonoBehaviour
         // shared event are not this one's.
         if (_drdn.id < MenuITS.GameInfoAssetBundle.id) return;
         // Detached on every result so each request gets exactly one callback.
-        MenuITS.assetBundleDownload.downloadResultEvent -= new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+        MenuITS.assetBundleDownload.downloadResultEvent -= OnDownloadComplete;
         if (_drdn.success)
         {
             MenuITS.uiManager.downloadState = AssetDownloadState.Not_downloading;
 
-            tempInfo = Instantiate(_drdn.asset) as GameObject;
+            tempInfo = Instantiate(_drdn.asset);
             tempInfo.name+="server_version";
         }
         else
@@ -269,7 +269,7 @@ public class MenuInstantiator : MonoBehaviour
     {
         // Replaces the prefab reference in MenuScene with the live instance, so this is meant to
         // run once per scene.
-        Menu.MenuScene = Instantiate(Menu.MenuScene) as GameObject;
+        Menu.MenuScene = Instantiate(Menu.MenuScene);
         Menu.MenuScene.transform.parent = Game.mainCanvas.transform;
         Menu.MenuScene.transform.localPosition = Vector3.zero;
         Menu.MenuScene.transform.localScale = new Vector3(1, 1, 1);
@@ -297,7 +297,7 @@ public class MenuInstantiator : MonoBehaviour
 
             tempInfo = null;
             MenuITS.uiManager.downloadState = AssetDownloadState.Downloading;
-            MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+            MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
             MenuITS.assetBundleDownload.downloadAsset(MenuITS.GameInfoAssetBundle);
             // Renamed so the old info can be told apart from the downloaded one named with
             // "server_version".
@@ -321,7 +321,7 @@ public class MenuInstantiator : MonoBehaviour
                     tempInfo = null;
 
                     MenuITS.uiManager.downloadState = AssetDownloadState.Downloading;
-                    MenuITS.assetBundleDownload.downloadResultEvent += new AssetBundleDownload.DownloadResult(OnDownloadComplete);
+                    MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
                     MenuITS.assetBundleDownload.downloadAsset(MenuITS.allAssetManager.gameInfo.transform.GetChild(i).GetComponent<AssetBundleClass>());
 
                     while (tempInfo == null)

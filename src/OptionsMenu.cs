@@ -453,14 +453,14 @@ public class OptionsMenu : MonoBehaviour {
         cominSoon_container.SetActive(false);
         // A fresh ComingSoonFeature is added per request. The handler unsubscribes and destroys it
         // once data arrives.
-        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(ComingSoonEventFired);
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += ComingSoonEventFired;
     }
 
     public void CreditsButton() {
         creditMenu.SetActive(true);
         menus[(int)OptionsMenuType.support].SetActive(false);
         credits_Container.SetActive(false);
-        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += new ComingSoonFeature.ComingSoonDelegate(CreditsEventFired);
+        gameObject.AddComponent<ComingSoonFeature>().comingSoonDataEvent += CreditsEventFired;
     }
 
     public void ComingSoonEventFired(ComingSoonData _csd)
@@ -472,7 +472,7 @@ public class OptionsMenu : MonoBehaviour {
         // the scale is treated as uniform.
         ScrollImage.rectTransform.sizeDelta = new Vector2(ScrollImage.rectTransform.sizeDelta.x, features_text.preferredHeight * features_text.rectTransform.localScale.x);
 
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= new ComingSoonFeature.ComingSoonDelegate(ComingSoonEventFired);
+        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= ComingSoonEventFired;
 
         // The scroll bar is shown only when the content is taller than its viewport.
         if (ScrollImage.rectTransform.sizeDelta.y > ScrollBackground.rectTransform.sizeDelta.y)
@@ -495,7 +495,7 @@ public class OptionsMenu : MonoBehaviour {
         CreditsText.text = "" + _csd.credits;
         CreditsScrollImage.rectTransform.sizeDelta = new Vector2(CreditsScrollImage.rectTransform.sizeDelta.x, CreditsText.preferredHeight * CreditsText.rectTransform.localScale.x);
 
-        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= new ComingSoonFeature.ComingSoonDelegate(CreditsEventFired);
+        gameObject.GetComponent<ComingSoonFeature>().comingSoonDataEvent -= CreditsEventFired;
 
         if (CreditsScrollImage.rectTransform.sizeDelta.y > CreditsScrollBackground.rectTransform.sizeDelta.y)
         {

@@ -68,7 +68,7 @@ public class StationScript : MonoBehaviour {
 		for (int i = uniquePeople; i < totalPeople; i++) {
 
 			// The int upper bound is exclusive, so copies are drawn only from AI0 to AI7.
-			people[i] =Instantiate(people[Random.Range(0,uniquePeople-1)]) as GameObject;
+			people[i] =Instantiate(people[Random.Range(0,uniquePeople-1)]);
 			people[i].transform.parent = peopleParent.transform;
 		}
 	

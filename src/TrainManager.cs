@@ -303,7 +303,7 @@ public class TrainManager : MonoBehaviour
         for (int i = 0; i < coachlength.Count; i++)
         {
             select_colour = Random.Range(0, colour.Length);
-            compartment[i] = Instantiate(coachlength[i]) as GameObject;
+            compartment[i] = Instantiate(coachlength[i]);
             if(compartment[i].gameObject.name == "FlatBedFrieght(Clone)")
             {
                 compartment[i].transform.FindChild("lugg").GetComponent<MeshRenderer>().materials[0].color = colour[select_colour]; //different colour for different train engine modelS
