@@ -284,8 +284,7 @@ public class AssetInstaller : MonoBehaviour {
         // reads "2M"; a later count of 3,000 reads "3K".
         PlayerPrefs.SetInt("DownloadRange", 0);
         while (count / downloadrange[PlayerPrefs.GetInt("DownloadRange")] >= 1000) {
-            int a = PlayerPrefs.GetInt("DownloadRange");
-            PlayerPrefs.SetInt("DownloadRange", a += 1);
+            PlayerPrefs.SetInt("DownloadRange", PlayerPrefs.GetInt("DownloadRange") + 1);
         }
 
         if (count >= 1000)

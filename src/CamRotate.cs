@@ -28,8 +28,8 @@ public class CamRotate : MonoBehaviour {
 		
 		// In camera 0, yaw may go at most 15° below campos0's yaw.
 		if (Game.inputController.cameracontrols.CamCount == 0) {
-			xMinLimit =Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y-15;
-			xMinLimit =Game.inputController.cameracontrols.train_player.transform.GetChild(0).gameObject.transform.FindChild("campos0").transform.localEulerAngles.y-15;		
+			xMinLimit =Game.inputController.cameracontrols.train_player.transform.GetChild(0).FindChild("campos0").localEulerAngles.y-15;
+			xMinLimit =Game.inputController.cameracontrols.train_player.transform.GetChild(0).FindChild("campos0").localEulerAngles.y-15;		
 			x = ClampAngle(x, xMinLimit, xMaxLimit);
 			y = ClampAngle(y, yMinLimit, yMaxLimit);		
 		}

@@ -104,8 +104,8 @@ public class CareerLevelSelections : MonoBehaviour {
     }
 
     public void DrawScreen() {
-        MenuITS.uiManager.CareerLevelSelections.GetComponent<CareerLevelSelections>().enabled = true;
-        MenuITS.uiManager.CareerSelectionMenu.GetComponent<CareerSelectionMenu>().enabled = false;
+        MenuITS.uiManager.CareerLevelSelections.enabled = true;
+        MenuITS.uiManager.CareerSelectionMenu.enabled = false;
         Careerobject.SetActive(false);
         carrerLevelDetailsParent.SetActive(true);
         gameObject.SetActive(true);

@@ -96,8 +96,8 @@ public class CareerSelectionMenu : MonoBehaviour
         }
     }
     public void DrawScreen(){
-        MenuITS.uiManager.CareerLevelSelections.GetComponent<CareerLevelSelections>().enabled = false;
-        MenuITS.uiManager.CareerSelectionMenu.GetComponent<CareerSelectionMenu>().enabled = true;
+        MenuITS.uiManager.CareerLevelSelections.enabled = false;
+        MenuITS.uiManager.CareerSelectionMenu.enabled = true;
         CareerLevel.SetActive(false);
         Career_Parent.SetActive(true);
         // Clearing first destroys buttons and chapter instances from the last visit so Init can
@@ -178,7 +178,7 @@ public class CareerSelectionMenu : MonoBehaviour
             // refreshed for the current choice.
             if (careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().id == _drdn.id)
             {
-                chapter[i] = Instantiate(_drdn.asset.gameObject);
+                chapter[i] = Instantiate(_drdn.asset);
             }
         }
 
@@ -202,7 +202,7 @@ public class CareerSelectionMenu : MonoBehaviour
                 // its local_link.
                 if (careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().downloadState == DownloadState.not_downloaded)
                 {
-                    chapter[i] = Instantiate(((GameObject)Resources.Load(careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().local_link)).gameObject);
+                    chapter[i] = Instantiate((GameObject)Resources.Load(careerinfo.chapterClass[i].GetComponent<AssetBundleClass>().local_link));
                 }
                 else if (MenuITS.assetBundleDownload.checkIfLocal(careerinfo.chapterClass[i].GetComponent<AssetBundleClass>()))
                 {
@@ -252,7 +252,7 @@ public class CareerSelectionMenu : MonoBehaviour
         else if (MenuITS.assetBundleDownload.checkIfLocal(careerinfo.chapterClass[currentBtn].GetComponent<AssetBundleClass>()))
         {
             bottomBar.select.SetActive(true);
-            progressbarParent.gameObject.SetActive(true);
+            progressbarParent.SetActive(true);
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Select";
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
 
@@ -270,7 +270,7 @@ public class CareerSelectionMenu : MonoBehaviour
             bottomBar.select.SetActive(true);
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Download";
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
-            progressbarParent.gameObject.SetActive(false);
+            progressbarParent.SetActive(false);
             bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             bottomBar.select.GetComponent<Button>().onClick.AddListener(() => { DownloadPreviewBtn(temp); });
         }

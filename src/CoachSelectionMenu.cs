@@ -100,7 +100,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 			// Adds each button's preferredHeight. With a height of 100 and 5 buttons the total is
 			// 500, which is at most 750, so the scrollbar is hidden.
 			totalButton_Height += ((int)btns[i].GetComponent<LayoutElement> ().preferredHeight); 
-			btns [i].gameObject.transform.parent = Button_Parent.transform;
+			btns [i].transform.parent = Button_Parent.transform;
 			btns [i].GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
 		}
 
@@ -192,8 +192,8 @@ public class CoachSelectionMenu : MonoBehaviour {
 			for (int i = 0; i < CoachInfo.coachClass.Length; i++) {
 				// Matches by id, so every coach entry with this id gets its own preview instance.
 				if (CoachInfo.coachClass [i].GetComponent<AssetBundleClass> ().id == _drdn.id) {
-					compartments [i] = Instantiate (_drdn.asset.gameObject.transform.FindChild ("MenuCoach").gameObject);
-					compartments [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild ("trainPosition").transform;
+					compartments [i] = Instantiate (_drdn.asset.transform.FindChild ("MenuCoach").gameObject);
+					compartments [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild ("trainPosition");
 					compartments [i].transform.localPosition = Vector3.zero;
 					compartments [i].transform.localScale = new Vector3 (15, 15, 15);
 					Debug.Log ("here too");
@@ -234,7 +234,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 					Debug.Log ("" + a);
 					
 					compartments [a] = Instantiate ((Resources.Load (CoachInfo.coachClass [a].GetComponent<AssetBundleClass> ().local_link) as GameObject).transform.FindChild ("MenuCoach").gameObject);
-					compartments [a].transform.parent = Menu.MenuSceneCamera.transform.FindChild ("trainPosition").transform;
+					compartments [a].transform.parent = Menu.MenuSceneCamera.transform.FindChild ("trainPosition");
 					compartments [a].transform.localScale = new Vector3 (15, 15, 15);
 					compartments [a].transform.localPosition = Vector3.zero;
 					Debug.Log ("here");
@@ -246,7 +246,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 				}else {
 					Debug.Log ("not in local");
 				}
-				btns [a].gameObject.transform.FindChild ("image").GetComponent<Image> ().sprite = CoachInfo.coachClass [a].gameObject.GetComponent<AssetBundleClass> ().ThumbnailImage;
+				btns [a].transform.FindChild ("image").GetComponent<Image> ().sprite = CoachInfo.coachClass [a].GetComponent<AssetBundleClass> ().ThumbnailImage;
 			}
 		}
 		

@@ -104,7 +104,7 @@ public class DownloadList : MonoBehaviour
 			btns [i].transform.FindChild ("Asset_Size").GetComponent<Text> ().text = "" + assetsList [i].file_size + "MB";
 			btns [i].transform.FindChild ("Thumbnail").GetComponent<Image> ().sprite = assetsList [i].ThumbnailImage;
 			btns [i].transform.FindChild ("Category_Name").GetComponent<Text> ().text = "" + assetsList [i].assetType.ToString ().ToUpper ();
-			btns [i].transform.FindChild ("Progress Bar").transform.FindChild ("value Size").GetComponent<Text> ().text = "" + 0 + " MB/" + assetsList [i].file_size + " MB";
+			btns [i].transform.FindChild ("Progress Bar").FindChild ("value Size").GetComponent<Text> ().text = "" + 0 + " MB/" + assetsList [i].file_size + " MB";
 			btns [i].transform.FindChild ("Model_Status0").GetComponent<Text> ().text = "FREE" ;
 			btns [i].transform.FindChild ("Status Symbol0").gameObject.SetActive (false) ;
 			btns [i].transform.FindChild ("Progress Bar").gameObject.SetActive (false);
@@ -144,8 +144,8 @@ public class DownloadList : MonoBehaviour
 			downloadstate = AssetDownloadState.Downloading;
 			btns [startingDownload].transform.FindChild ("Model_Status0").gameObject.SetActive (false);
 			btns [startingDownload].transform.FindChild ("Progress Bar").gameObject.SetActive (true);
-			btns [startingDownload].transform.FindChild ("Progress Bar").transform.FindChild ("Progress").GetComponent<Image> ().fillAmount = 0;
-			btns [startingDownload].transform.FindChild ("Progress Bar").transform.FindChild ("ProgressPercentage").GetComponent<Text> ().text = "" + 0 + "%";
+			btns [startingDownload].transform.FindChild ("Progress Bar").FindChild ("Progress").GetComponent<Image> ().fillAmount = 0;
+			btns [startingDownload].transform.FindChild ("Progress Bar").FindChild ("ProgressPercentage").GetComponent<Text> ().text = "" + 0 + "%";
 			// Attached for each item and detached first thing in OnDownloadComplete, so the
 			// handler runs once per download.
 			MenuITS.assetBundleDownload.downloadResultEvent += OnDownloadComplete;
@@ -209,11 +209,11 @@ public class DownloadList : MonoBehaviour
 	
 	public void Progressbar (int percentage, float Percentage_Range, AssetBundleClass Assets)
 	{
-		btns [startingDownload].transform.FindChild ("Progress Bar").transform.FindChild ("ProgressPercentage").GetComponent<Text> ().text = "" + percentage + "%";
+		btns [startingDownload].transform.FindChild ("Progress Bar").FindChild ("ProgressPercentage").GetComponent<Text> ().text = "" + percentage + "%";
 		// The progress value is used as a 0–1 fraction. 0.25 of a 40 MB file shows "10 MB /40 MB"
 		// and fills a quarter of the bar.
-		btns [startingDownload].transform.FindChild ("Progress Bar").transform.FindChild ("value Size").GetComponent<Text> ().text = "" + System.Math.Round (Percentage_Range * Assets.file_size, 2) + " MB /" + Assets.file_size + " MB";
-		btns [startingDownload].transform.FindChild ("Progress Bar").transform.FindChild ("Progress").GetComponent<Image> ().fillAmount = Percentage_Range;
+		btns [startingDownload].transform.FindChild ("Progress Bar").FindChild ("value Size").GetComponent<Text> ().text = "" + System.Math.Round (Percentage_Range * Assets.file_size, 2) + " MB /" + Assets.file_size + " MB";
+		btns [startingDownload].transform.FindChild ("Progress Bar").FindChild ("Progress").GetComponent<Image> ().fillAmount = Percentage_Range;
 	}
 
 

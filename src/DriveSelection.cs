@@ -60,9 +60,7 @@ public class DriveSelection : MonoBehaviour {
 		topBar.gameObject.SetActive(false);
 		gameObject.SetActive(false);
 		for (int i = 0; i < 2; i++) {
-			int temp = i;
-
-			btns[temp].onClick.RemoveAllListeners();
+			btns[i].onClick.RemoveAllListeners();
 		}
 		topBar.back.GetComponent<Button>().onClick.RemoveAllListeners();
 	}

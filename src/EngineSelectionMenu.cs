@@ -111,10 +111,10 @@ public class EngineSelectionMenu : MonoBehaviour {
 			for(int i=0;i<engineinfo.engineClass.Length;i++){
 				if (engineinfo.engineClass[i].GetComponent<AssetBundleClass>().id == _drdn.id) {
 					//here we instantiate from sampleMenuEngine
-					engines [i] = Instantiate(_drdn.asset.gameObject.transform.FindChild("MenuEngine").gameObject);
+					engines [i] = Instantiate(_drdn.asset.transform.FindChild("MenuEngine").gameObject);
 					// Model is parented under the menu camera's "trainPosition" and scaled by 15
 					// to fit the preview.
-					engines [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild("trainPosition").transform;
+					engines [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild("trainPosition");
 					//perform subsequent scalings
 					engines [i].transform.localScale=new Vector3 (15,15,15);
 					engines [i].transform.localPosition = Vector3.zero;
@@ -153,7 +153,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 					// Engines already in the build load through Resources at local_link, and only
 					// the "MenuEngine" child is shown in the preview.
 					engines [i] = Instantiate(((GameObject)Resources.Load(engineinfo.engineClass [i].GetComponent<AssetBundleClass> ().local_link)).transform.FindChild("MenuEngine").gameObject);
-					engines [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild("trainPosition").transform;
+					engines [i].transform.parent = Menu.MenuSceneCamera.transform.FindChild("trainPosition");
 					//perform subsequent scalings
 					engines [i].transform.localScale = new Vector3 (15, 15, 15);
 					engines [i].transform.localPosition = Vector3.zero;
@@ -177,7 +177,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 
 				/***************************THIS STATEMENT IS COMMON ON BOTH IF-ELSE IN THE PREVIOUS CODE AND IS HENCE USED HERE */
 				/***************************CHANGE THE IMAGE OF THE BUTTONS IN THE SELECTION MENU */
-				btns[i].gameObject.transform.FindChild("image").GetComponent<Image>().sprite = engineinfo.engineClass[i].gameObject.GetComponent<AssetBundleClass>().ThumbnailImage;
+				btns[i].transform.FindChild("image").GetComponent<Image>().sprite = engineinfo.engineClass[i].GetComponent<AssetBundleClass>().ThumbnailImage;
 
 			}
 		}

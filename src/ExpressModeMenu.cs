@@ -145,7 +145,7 @@ public class ExpressModeMenu : MonoBehaviour
             
             GameObject temp = Instantiate(sambleButtonParent);
             temp.name = "SubMenu" + i;
-            temp.gameObject.transform.parent = buttonParent.transform;
+            temp.transform.parent = buttonParent.transform;
             temp.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
             for (int j = 0; j < 2; j++)
             {

@@ -111,7 +111,7 @@ public class MainMenu : MonoBehaviour {
         }
         // The chosen button is drawn in a highlight colour after all buttons are reset to white,
         // so only one button looks selected.
-        languageButton[i].GetComponent<Image>().color = new Color32(255, 214, 90, 255); ;
+        languageButton[i].GetComponent<Image>().color = new Color32(255, 214, 90, 255);
         SelectionLanguage = i;
     }
 

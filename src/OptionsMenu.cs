@@ -264,18 +264,17 @@ public class OptionsMenu : MonoBehaviour {
         // Each row has two buttons: advanced_btns1 stores 0 and advanced_btns2 stores 1.
         for (int j = 0; j < 6; j++) {
             advanced_is_selecting[j] = false;
-            // Separate copies per delegate so each listener captures its own row index.
+            // A copy per pass, so each listener captures its own row index.
             int i = j;
-            int l = j;
 
             advanced_btns1[i].GetComponent<Button>().onClick.RemoveAllListeners();
             advanced_btns1[i].GetComponent<Button>().onClick.AddListener(delegate {
                 AdvancedSelectBtn(i, 0);
             });
 
-            advanced_btns2[l].GetComponent<Button>().onClick.RemoveAllListeners();
-            advanced_btns2[l].GetComponent<Button>().onClick.AddListener(delegate {
-                AdvancedSelectBtn(l, 1);
+            advanced_btns2[i].GetComponent<Button>().onClick.RemoveAllListeners();
+            advanced_btns2[i].GetComponent<Button>().onClick.AddListener(delegate {
+                AdvancedSelectBtn(i, 1);
             });
         }
     }

@@ -87,8 +87,6 @@ public class QuickModeMenu : MonoBehaviour {
 
     public void BeginBtn()
     {
-        int sceneIndex = 2;
-
         // The chosen time and weather are handed to the game data before the loading screen.
         Game.gameData.time = timeValue;
         Game.gameData.weather = weatherValue;
@@ -165,11 +163,11 @@ public class QuickModeMenu : MonoBehaviour {
             {
                 // Only the selected time's text gets the selection colour, and the rest are reset
                 // to white. An index outside the array leaves all of them white.
-                time_btns[j].gameObject.transform.FindChild("text").GetComponent<Text>().color = new Color32(255, 255, 255, 255);
+                time_btns[j].transform.FindChild("text").GetComponent<Text>().color = new Color32(255, 255, 255, 255);
             }
             else
             {
-                time_btns[j].gameObject.transform.FindChild("text").GetComponent<Text>().color = MenuITS.uiManager.selectionColor;
+                time_btns[j].transform.FindChild("text").GetComponent<Text>().color = MenuITS.uiManager.selectionColor;
             }
         }
 

@@ -80,7 +80,7 @@ public class StationScript : MonoBehaviour {
 
 		// Assign Sitting Positions
 		for (int i = 0; i < sittingPos.Length; i++) {
-			sittingPos[i] = sittingParent.transform.transform.FindChild("Sit"+i).gameObject;
+			sittingPos[i] = sittingParent.transform.FindChild("Sit"+i).gameObject;
 
 		}
 		

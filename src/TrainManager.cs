@@ -59,7 +59,7 @@ public class TrainManager : MonoBehaviour
 
             if (t.GetComponent<CompartmentController>().connected_items[1] != null)
             {
-                difference = t.GetComponent<CompartmentController>().GetComponent<SplineWalkerDistance>().InitialDistance - t.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
+                difference = t.GetComponent<SplineWalkerDistance>().InitialDistance - t.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
                 position.Add(t);
                 value_difference.Add(Mathf.Abs(difference));
                 t = t.GetComponent<CompartmentController>().connected_items[1];
@@ -215,13 +215,13 @@ public class TrainManager : MonoBehaviour
         outviewpos = outview_light.transform.localPosition;
         headpos = head_light.transform.localPosition;
         head_light.transform.localPosition = headpos;
-        cabin_light.gameObject.SetActive(false);
+        cabin_light.SetActive(false);
 
         // Head and beam lights stay on only when time is 4.
         if (Game.gameData.time != 4)
         {
-            ultra_light.gameObject.SetActive(false);
-            head_light.gameObject.SetActive(false);
+            ultra_light.SetActive(false);
+            head_light.SetActive(false);
         }
 
         engine_model.GetComponent<TrainLength>().wheel_pos1 = engine_model.GetComponent<TrainLength>().length * 0.1f;
@@ -304,7 +304,7 @@ public class TrainManager : MonoBehaviour
         {
             select_colour = Random.Range(0, colour.Length);
             compartment[i] = Instantiate(coachlength[i]);
-            if(compartment[i].gameObject.name == "FlatBedFrieght(Clone)")
+            if(compartment[i].name == "FlatBedFrieght(Clone)")
             {
                 compartment[i].transform.FindChild("lugg").GetComponent<MeshRenderer>().materials[0].color = colour[select_colour]; //different colour for different train engine modelS
                 Debug.Log("colour" + colour[select_colour]);
@@ -325,7 +325,7 @@ public class TrainManager : MonoBehaviour
             compartmentpoints[i].name = "compartment" + totalcompartment;
             totalcompartment++;
 
-            compartment[i].gameObject.AddComponent<PhysicalPosition>();
+            compartment[i].AddComponent<PhysicalPosition>();
 
             if (i == 0)
             {
@@ -355,7 +355,7 @@ public class TrainManager : MonoBehaviour
         last_compart = compartment[compartment.Length - 1];
         Debug.Log("lastcomp" + last_compart);
         // The template parent is destroyed once all coaches are cloned from its children.
-        Destroy(coachModel_parent.gameObject);
+        Destroy(coachModel_parent);
         return engines;
     }
     public static GameObject last_compart;

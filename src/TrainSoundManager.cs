@@ -32,8 +32,8 @@ public class TrainSoundManager : MonoBehaviour
 	{
 		// Needs a parent with an EnginePower(Clone) child. If EngineSoundObject is missing,
 		// engineSoundInfo keeps its Inspector value.
-		if (transform.parent.transform.FindChild ("EnginePower(Clone)").transform.FindChild ("EngineSoundObject") != null) {
-			engineSoundInfo = transform.parent.transform.FindChild ("EnginePower(Clone)").transform.FindChild ("EngineSoundObject").GetComponent<EngineSoundInfo> ();
+		if (transform.parent.FindChild ("EnginePower(Clone)").FindChild ("EngineSoundObject") != null) {
+			engineSoundInfo = transform.parent.FindChild ("EnginePower(Clone)").FindChild ("EngineSoundObject").GetComponent<EngineSoundInfo> ();
 		}
 		// Reparenting makes the engine audio play from this object's position.
 		engineSoundInfo.transform.parent = transform;
