@@ -42,7 +42,7 @@ public class CareerLevelSelections : MonoBehaviour {
 
     public void Init() {
         btns = new Button[totalbuttons];
-        routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+        routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
         // Scroll target is one button height plus 5 units times the level saved for the current
         // index, so the saved level scrolls into view.
         ScrollBarRange = (sampleButton.GetComponent<RectTransform>().rect.height + 5) * PlayerPrefs.GetInt("gamedata_Career_Levels" + current_index);
@@ -196,7 +196,7 @@ public class CareerLevelSelections : MonoBehaviour {
         carrerLevelDetailsParent.SetActive(true);
         // Loads the engine and coach for the level; entries that are not locked and not on the
         // device are collected for download.
-        ChapterClass chapter = MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>().chapterClass[current_index];
+        ChapterClass chapter = MenuITS.allAssetManager.Infos[(int)AssetBundleType.chapter].GetComponent<CareerInfo>().chapterClass[current_index];
         assetbundle_Engine_Coach.Clear();
         assetbundle_Engine_Coach_NotDownload.Clear();
         assetbundle_Engine_Coach.Add(MenuITS.allAssetManager.GetAssetFromID(levels[index].engine_id));

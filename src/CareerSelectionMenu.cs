@@ -37,7 +37,7 @@ public class CareerSelectionMenu : MonoBehaviour
     public void Init()
     {
         careerinfo = null;
-        careerinfo = MenuITS.allAssetManager.Infos[2].GetComponent<CareerInfo>();
+        careerinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.chapter].GetComponent<CareerInfo>();
         totalbuttons = careerinfo.chapterClass.Length;
         CareerPlayerPrefsInit();
         chapter = new GameObject[totalbuttons];

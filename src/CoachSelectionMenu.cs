@@ -68,7 +68,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 
 	public void Init () {
 		CoachInfo = null;
-		CoachInfo = MenuITS.allAssetManager.Infos [1].GetComponent<CoachInfo> ();
+		CoachInfo = MenuITS.allAssetManager.Infos [(int)AssetBundleType.coach].GetComponent<CoachInfo> ();
 		totalButtons = CoachInfo.coachClass.Length;
 		compartments = new GameObject[totalButtons];
 		btns = new Button[totalButtons];

@@ -35,7 +35,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 
 	public void Init() {
 		engineinfo = null;
-		engineinfo = MenuITS.allAssetManager.Infos [0].GetComponent<EngineInfo> ();
+		engineinfo = MenuITS.allAssetManager.Infos [(int)AssetBundleType.engine].GetComponent<EngineInfo> ();
 		totalButtons = engineinfo.engineClass.Length;
 		engines = new GameObject[totalButtons];
 		btns = new Button[totalButtons];

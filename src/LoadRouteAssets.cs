@@ -18,8 +18,7 @@ public class LoadRouteAssets : MonoBehaviour
 
         routeAssets = null;
         routeinfo = null;
-        // Slot 4 of Infos holds the route info, matching the loading order in MenuInstantiator.
-        routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+        routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 
         InstantiateAbsentChapter();
     }

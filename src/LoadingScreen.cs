@@ -15,7 +15,7 @@ public class LoadingScreen : MonoBehaviour
     public Routeinfo routeinfo;
     public void Init()
     {
-        routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+        routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 
     }
     #region "main functions"
@@ -53,7 +53,7 @@ public class LoadingScreen : MonoBehaviour
         numberofStops.text = string.Empty + Game.gameData.number_of_stations;
 
         // The weather icon is taken from QuickModeMenu's button sprite at the same weather index.
-        weatherImage.sprite = MenuITS.uiManager.MenuList[3].GetComponent<QuickModeMenu>().weather_btns[Game.gameData.weather].GetComponent<Image>().sprite;
+        weatherImage.sprite = MenuITS.uiManager.MenuList[(int)MenuType.timeSelectionMenu].GetComponent<QuickModeMenu>().weather_btns[Game.gameData.weather].GetComponent<Image>().sprite;
         // Time indices outside 0..4 leave the text unchanged.
         switch (Game.gameData.time)
         {

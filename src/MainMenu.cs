@@ -188,15 +188,14 @@ public class MainMenu : MonoBehaviour {
 
     public void InstantMode()
     {
-        // Infos index 4 holds the route data. Indices 0 and 1 below hold engines and coaches.
-        routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+        routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
         AssetBundleClass loco_class = null, carriage_class = null;
         // Load Random Engines
-        Game.gameData.engine_id = Random.Range(1, MenuITS.allAssetManager.Infos[0].transform.childCount);
+        Game.gameData.engine_id = Random.Range(1, MenuITS.allAssetManager.Infos[(int)AssetBundleType.engine].transform.childCount);
         loco_class = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.engine_id);
 
         // Load Random Coaches
-        Game.gameData.coach_id = Random.Range(101, 100 + MenuITS.allAssetManager.Infos[1].transform.childCount);
+        Game.gameData.coach_id = Random.Range(101, 100 + MenuITS.allAssetManager.Infos[(int)AssetBundleType.coach].transform.childCount);
         carriage_class = MenuITS.allAssetManager.GetAssetFromID(Game.gameData.coach_id);
         //taking random routes
         FromToRoutes();

@@ -111,10 +111,10 @@ public class OptionsMenu : MonoBehaviour {
         // through the menu it redraws.
         MenuITS.uiManager.bottomBar.SetActive(false); // So many animations, makes topbar invisible, so this has to be hidden.
 
-        // Every tab is unlocked first, then index 4 (google_play) is locked. A locked tab gets no
-        // click listener, and ActivateScreen dims its label and icon.
+        // Every tab is unlocked first, then google_play is locked. A locked tab gets no click
+        // listener, and ActivateScreen dims its label and icon.
         for (int j = 0; j < 8; j++) menu_lock[j] = false;
-        menu_lock[4] = true;
+        menu_lock[(int)OptionsMenuType.google_play] = true;
 
         for (int j = 0; j < 8; j++)
         {
@@ -226,7 +226,7 @@ public class OptionsMenu : MonoBehaviour {
 
         // Opening a tab replays the stored values through the select methods. This writes each
         // pref back unchanged and slides each selector to match it.
-        if (type == 0)
+        if (menu == OptionsMenuType.gameplay)
         {
             // Only the first 6 gameplay rows are replayed, matching the 6 that AdvancedMenuInit
             // wires up.

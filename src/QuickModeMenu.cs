@@ -198,9 +198,9 @@ public class QuickModeMenu : MonoBehaviour {
     {
         ClearScreen();
         MenuITS.uiManager.DrawMenu(MenuType.downloadManager);
-        // The route comes from Infos[4] at index currentBtn. The installer is told whether that
-        // bundle is already local.
-        AssetBundleClass assetBundle = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>().routeClass[currentBtn].GetComponent<AssetBundleClass>();
+        // The route info's route at index currentBtn. The installer is told whether that bundle is
+        // already local.
+        AssetBundleClass assetBundle = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>().routeClass[currentBtn].GetComponent<AssetBundleClass>();
 
         MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen(currentBtn, MenuITS.assetBundleDownload.checkIfLocal(assetBundle), assetBundle);
     }

@@ -29,7 +29,7 @@ public class RouteSelectionMenu : MonoBehaviour {
 		topBar.back.GetComponent<Button>().onClick.RemoveAllListeners();
 		topBar.back.GetComponent<Button>().onClick.AddListener(() => Leave(backMenu));
 		walk = MenuITS.uiManager.mainmenu;
-		walk.routeinfo = MenuITS.allAssetManager.Infos[4].GetComponent<Routeinfo>();
+		walk.routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 		walk.FromToRoutes();
 		Fill(fromParent, walk.fromRoutes, 1);
 		Fill(toParent, walk.toRoutes, 0);
