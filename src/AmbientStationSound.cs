@@ -3,9 +3,9 @@ using System.Collections;
 
 public class AmbientStationSound : MonoBehaviour {
 	public AudioSource[] anouncement=new AudioSource[1]; // 0 - train aprroach
-	private Coroutine c;
+	private Coroutine soundRoutine;
 	void Start(){
-		c=StartCoroutine (Sound ());	
+		soundRoutine=StartCoroutine (Sound ());	
 	}
 	void Update(){}
 	/// <summary>
@@ -21,8 +21,8 @@ public class AmbientStationSound : MonoBehaviour {
 		}
 	}
 	void OnDestroy(){
-		if (c != null) {
-			StopCoroutine (c);
+		if (soundRoutine != null) {
+			StopCoroutine (soundRoutine);
 		}
 	}
 }

@@ -285,9 +285,9 @@ public class CareerSelectionMenu : MonoBehaviour
     {
         ClearScreen(false);
         bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
-        AssetBundleClass ac = careerinfo.chapterClass[k].GetComponent<AssetBundleClass>();
+        AssetBundleClass asset = careerinfo.chapterClass[k].GetComponent<AssetBundleClass>();
          MenuITS.uiManager.DrawMenu(MenuType.downloadManager);
-        MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen(currentBtn, MenuITS.assetBundleDownload.checkIfLocal(ac), ac);
+        MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen(currentBtn, MenuITS.assetBundleDownload.checkIfLocal(asset), asset);
     }
 
 

@@ -215,10 +215,10 @@ public class CoachSelectionMenu : MonoBehaviour {
 	public void InstantiateAbsentCoaches ()
 	{
 		Menu.MenuSceneCamera.SetActive (true);
-		bool flag = true;
+		bool allInLocal = true;
 
 		// Handlers are attached before any load starts so no result is missed. If nothing loads
-		// from local storage, the flag check below detaches them again.
+		// from local storage, the allInLocal check below detaches them again.
 		MenuITS.assetBundleDownload.downloadResultEvent += LoadedFromLocal;
 		MenuITS.assetBundleDownload.DownloadResultCompletedEvent += AllCompleted;
 
@@ -241,7 +241,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 				} else if (MenuITS.assetBundleDownload.checkIfLocal (CoachInfo.coachClass [a].GetComponent<AssetBundleClass> ()) == true) {
 					Debug.Log ("calling id\t" + a);
 					Debug.Log ("load from local called");
-					flag = false;
+					allInLocal = false;
 					MenuITS.assetBundleDownload.loadFromLocal (CoachInfo.coachClass [a].GetComponent<AssetBundleClass> ());
 				}else {
 					Debug.Log ("not in local");
@@ -250,9 +250,9 @@ public class CoachSelectionMenu : MonoBehaviour {
 			}
 		}
 		
-		// The flag is still true when no asynchronous load was started. Select is enabled now,
+		// allInLocal is still true when no asynchronous load was started. Select is enabled now,
 		// because AllCompleted will not be raised for this screen.
-		if (flag == true) {
+		if (allInLocal == true) {
 			MenuITS.assetBundleDownload.downloadResultEvent -= LoadedFromLocal;
 			MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
 			bottomBar.select.SetActive (true);
@@ -310,8 +310,8 @@ public class CoachSelectionMenu : MonoBehaviour {
 	{
 		ClearScreen ();
 		MenuITS.uiManager.DrawMenu (MenuType.downloadManager);
-		AssetBundleClass a = CoachInfo.coachClass [currentBtn].GetComponent<AssetBundleClass> ();
-		MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen (currentBtn, MenuITS.assetBundleDownload.checkIfLocal (a), a);
+		AssetBundleClass asset = CoachInfo.coachClass [currentBtn].GetComponent<AssetBundleClass> ();
+		MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen (currentBtn, MenuITS.assetBundleDownload.checkIfLocal (asset), asset);
 	}
 
 	public void PurchaseBtn ()

@@ -242,8 +242,8 @@ public class EngineSelectionMenu : MonoBehaviour {
 		ClearScreen();
 
 		MenuITS.uiManager.DrawMenu (MenuType.downloadManager);
-		AssetBundleClass test=engineinfo.engineClass [currentBtn].GetComponent<AssetBundleClass> ();
-		MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen (currentBtn, MenuITS.assetBundleDownload.checkIfLocal(test),test);
+		AssetBundleClass asset=engineinfo.engineClass [currentBtn].GetComponent<AssetBundleClass> ();
+		MenuITS.uiManager.AssetInstaller.AssetsInstall_Screen (currentBtn, MenuITS.assetBundleDownload.checkIfLocal(asset),asset);
 	}
 	public void PurchaseBtn(){
 

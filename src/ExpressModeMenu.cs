@@ -143,10 +143,10 @@ public class ExpressModeMenu : MonoBehaviour
         for (int i = 1; i <= numberbtnsParent; i++)
         {
             
-            GameObject temp = Instantiate(sambleButtonParent);
-            temp.name = "SubMenu" + i;
-            temp.transform.parent = buttonParent.transform;
-            temp.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            GameObject row = Instantiate(sambleButtonParent);
+            row.name = "SubMenu" + i;
+            row.transform.parent = buttonParent.transform;
+            row.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
             for (int j = 0; j < 2; j++)
             {
                 // On the last row of an odd total, only slot 0 holds a preset and slot 1's button
@@ -158,8 +158,8 @@ public class ExpressModeMenu : MonoBehaviour
                         btnnumber++;
                         if (expressinfo.expressClass[btnnumber].type != ExpressType.oridinary)
                         {
-                            btns.Add(temp.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>());
-                            ButtonAddListerner(temp, j, null);
+                            btns.Add(row.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>());
+                            ButtonAddListerner(row, j, null);
                         }
                         else
                         {
@@ -171,13 +171,13 @@ public class ExpressModeMenu : MonoBehaviour
                             ButtonAddListerner(null, 0, ExpressbuttonList[btnnumber]);
                             if (j == 0)
                             {
-                                Destroy(temp);
+                                Destroy(row);
                             }
                         }
                     }
                     else
                     {
-                        Destroy(temp.transform.FindChild("SampleButtonsCategories" + j).gameObject);
+                        Destroy(row.transform.FindChild("SampleButtonsCategories" + j).gameObject);
                     }
 
                 }
@@ -186,8 +186,8 @@ public class ExpressModeMenu : MonoBehaviour
                     btnnumber++;
                     if (expressinfo.expressClass[btnnumber].type != ExpressType.oridinary)
                     {
-                        btns.Add(temp.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>());
-                        ButtonAddListerner(temp, j, null);
+                        btns.Add(row.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>());
+                        ButtonAddListerner(row, j, null);
                     }
                     else
                     {
@@ -199,15 +199,15 @@ public class ExpressModeMenu : MonoBehaviour
                         // is dropped; for the first, its sample button.
                         if (j == 1)
                         {
-                            Destroy(temp);
+                            Destroy(row);
                         }
                         else
-                            Destroy(temp.transform.FindChild("SampleButtonsCategories" + j).gameObject);
+                            Destroy(row.transform.FindChild("SampleButtonsCategories" + j).gameObject);
                     }
                 }
             }
-            if (temp != null)
-                subcategories_ButtonParent[i - 1] = temp;
+            if (row != null)
+                subcategories_ButtonParent[i - 1] = row;
            
 
         }
@@ -248,13 +248,13 @@ public class ExpressModeMenu : MonoBehaviour
     /// Binds the button just added to btns. The index is copied into a local, so each lambda keeps
     /// its own preset index.
     /// </summary>
-    public void ButtonAddListerner(GameObject temp, int j, Button TempButton)
+    public void ButtonAddListerner(GameObject row, int j, Button ordinaryButton)
     {
         int i = btns.Count - 1;
-        if (temp != null)
+        if (row != null)
         {
-            temp.transform.FindChild("SampleButtonsCategories" + j).FindChild("Text").GetComponent<Text>().text = string.Empty + expressinfo.expressClass[i].name;
-            temp.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>().onClick.AddListener(() =>
+            row.transform.FindChild("SampleButtonsCategories" + j).FindChild("Text").GetComponent<Text>().text = string.Empty + expressinfo.expressClass[i].name;
+            row.transform.FindChild("SampleButtonsCategories" + j).GetComponent<Button>().onClick.AddListener(() =>
               {
                   ButtonClicked(i);
 
@@ -262,9 +262,9 @@ public class ExpressModeMenu : MonoBehaviour
         }
         else
         {
-            TempButton.transform.FindChild("Text").GetComponent<Text>().text = string.Empty + expressinfo.expressClass[i].name;
-            TempButton.onClick.RemoveAllListeners();
-            TempButton.onClick.AddListener(() =>
+            ordinaryButton.transform.FindChild("Text").GetComponent<Text>().text = string.Empty + expressinfo.expressClass[i].name;
+            ordinaryButton.onClick.RemoveAllListeners();
+            ordinaryButton.onClick.AddListener(() =>
             {
                 ButtonClicked(i);
             });

@@ -131,14 +131,14 @@ public class HumanMovement : MonoBehaviour {
                 checkpoints[i] = path.transform.FindChild("" + i).gameObject;
             }
             // Start at the checkpoint nearest the figure rather than always at "0".
-            float mintemp = Vector3.Distance(transform.position, checkpoints[0].transform.position);
+            float mindistance = Vector3.Distance(transform.position, checkpoints[0].transform.position);
             nextcp = 0;
             totalcp = checkpoints.Length;
             for (int i = 1; i < checkpoints.Length; i++)
             {
-                if (mintemp > Vector3.Distance(transform.position, checkpoints[i].transform.position))
+                if (mindistance > Vector3.Distance(transform.position, checkpoints[i].transform.position))
                 {
-                    mintemp = Vector3.Distance(transform.position, checkpoints[i].transform.position);
+                    mindistance = Vector3.Distance(transform.position, checkpoints[i].transform.position);
                     nextcp = i;
 
                 }
@@ -238,7 +238,7 @@ public class HumanMovement : MonoBehaviour {
                 // Waits 1.1 s so the stand-up animation plays before walking.
                 yield return new WaitForSeconds(1.1f);
             }
-            float mintemp = Vector3.Distance(transform.position, possibleTargets[0].transform.position);
+            float mindistance = Vector3.Distance(transform.position, possibleTargets[0].transform.position);
             target = possibleTargets[0];
             targetPos = HumanMovement.possibleTargetspos[0];
             targetRot = HumanMovement.possibleTargetsrot[0];
@@ -247,9 +247,9 @@ public class HumanMovement : MonoBehaviour {
             for (int i = 0; i < possibleTargets.Count; i++)
             {
                 if (possibleTargets[i] != null)
-                    if (mintemp > Vector3.Distance(transform.position, possibleTargets[i].transform.position))
+                    if (mindistance > Vector3.Distance(transform.position, possibleTargets[i].transform.position))
                     {
-                        mintemp = Vector3.Distance(transform.position, possibleTargets[i].transform.position);
+                        mindistance = Vector3.Distance(transform.position, possibleTargets[i].transform.position);
                         target = possibleTargets[i];
                         targetPos = HumanMovement.possibleTargetspos[i];
                         targetRot = HumanMovement.possibleTargetsrot[i];

@@ -203,11 +203,11 @@ public class InputController : MonoBehaviour {
 
         // Ratio thresholds: below 1.34 is 4:3 (1.333), below 1.51 is 3:2 (1.5), below 1.61 is
         // 16:10 (1.6), anything wider uses the 16:9 layout.
-        float temp_aspect = Camera.main.aspect;
+        float aspect = Camera.main.aspect;
         
         // The cab camera must be a child named "Camera" under RenderTrainCamParent.
         Camera cab_cam = Game.RenderTrainCamParent.transform.FindChild("Camera").GetComponent<Camera>();
-        if (temp_aspect < 1.34f)
+        if (aspect < 1.34f)
         {
             aspectRatio = 0;
             Camera_HUD.orthographicSize= 4f;
@@ -221,7 +221,7 @@ public class InputController : MonoBehaviour {
             // and left edge change, so it stays centred.
             cab_cam.rect = new Rect(0.25f, 0.31f, 0.5f, 0.45f);
         }
-        else if (temp_aspect < 1.51f)
+        else if (aspect < 1.51f)
         {
             aspectRatio = 1;
             Camera_HUD.orthographicSize = 3.55f;
@@ -233,7 +233,7 @@ public class InputController : MonoBehaviour {
             loadingText.GetComponent<RectTransform>().localPosition = new Vector3(753, 565, 0f);
             cab_cam.rect = new Rect(0.29f, 0.31f, 0.44f, 0.45f);
         }
-        else if(temp_aspect < 1.61f)
+        else if(aspect < 1.61f)
         {
             aspectRatio = 2;
             Camera_HUD.orthographicSize = 3.33f;

@@ -20,7 +20,7 @@ public class LoadRouteAssets : MonoBehaviour
         routeinfo = null;
         routeinfo = MenuITS.allAssetManager.Infos[(int)AssetBundleType.route].GetComponent<Routeinfo>();
 
-        InstantiateAbsentChapter();
+        InstantiateAbsentRoute();
     }
 
     public void LoadedFromLocal(DownloadResultDataNew _drdn)
@@ -42,7 +42,7 @@ public class LoadRouteAssets : MonoBehaviour
         MenuITS.assetBundleDownload.DownloadResultCompletedEvent -= AllCompleted;
     }
 
-    public void InstantiateAbsentChapter()
+    public void InstantiateAbsentRoute()
     {
         // Stays true when no local load was started, so the handlers just added are removed again
         // instead of lingering on the shared downloader.

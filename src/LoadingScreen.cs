@@ -30,11 +30,11 @@ public class LoadingScreen : MonoBehaviour
         Init();
 		this.gameObject.SetActive (true);
         SetValues();
-        GameObject temp = Instantiate(this.gameObject);
-        temp.transform.parent = null;
-        Game.loadingScreenMenu = temp;
+        GameObject copy = Instantiate(this.gameObject);
+        copy.transform.parent = null;
+        Game.loadingScreenMenu = copy;
         
-        DontDestroyOnLoad(temp);
+        DontDestroyOnLoad(copy);
         DontDestroyOnLoad(MenuITS.allAssetManager);
         DontDestroyOnLoad(MenuITS.allAssetManager.gameInfo);
         AudioListener.volume = 0;

@@ -192,18 +192,18 @@ public class StationScript : MonoBehaviour {
 			// pos_array_len - 1.
 			for(int i=0; i< tempRandomPosition.Length; ){
 			
-				bool isUnique = false;
+				bool isUsed = false;
 				int randomValue = Random.Range(1, pos_array_len); 
 			
 				for (int j=0;j<tempRandomPosition.Length;j++)
 				{
 					if (tempRandomPosition[j]==randomValue)
 					{
-						isUnique = true;
+						isUsed = true;
 						break;
 					}
 				}
-				if (isUnique==false)
+				if (isUsed==false)
 				{
 					tempRandomPosition[i] = randomValue;
 					i++;

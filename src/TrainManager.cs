@@ -257,7 +257,7 @@ public class TrainManager : MonoBehaviour
         // Each coach type gets its percentage share, rounded down. Every other type gets at least
         // one coach, and the type with the largest percentage takes the rest. For example, 10
         // coaches at 70/20/10 gives 7, 2 and 1.
-        int max=0,index=0,remain_parcentage=0;
+        int max=0,index=0,others_count=0;
         for(int i=0; i<coachModel_parent.transform.GetChildCount(); i++)
         {
             percentage[i] = coachModel_parent.GetComponent<CoachData>().percentage[i];
@@ -276,12 +276,12 @@ public class TrainManager : MonoBehaviour
                 {
                     value[i] = 1;
                 }
-                remain_parcentage += value[i];
+                others_count += value[i];
                     
             }
         }
         // This can be zero or negative when many small types are bumped to one.
-        value[index] = no_of_compartments - remain_parcentage;
+        value[index] = no_of_compartments - others_count;
         for (int i=0; i<coachModel_parent.transform.GetChildCount(); i++)
         {
             for(int j=0; j<value[i ]; j++)

@@ -10,7 +10,7 @@ public class UISoundManager : MonoBehaviour {
 	public static float engineVol;
 	public static float volumeFactor;
 	public static UnityEngine.AudioSource[] AS = new UnityEngine.AudioSource[6]; 
-	int ev = 5;
+	int savedEngineVolume = 5;
 
 
 
@@ -19,8 +19,8 @@ public class UISoundManager : MonoBehaviour {
 		SoundObject = gameObject;
 		AS = SoundObject.GetComponents<UnityEngine.AudioSource> ();
 		// Reads the saved engine volume, which returns 0 when the key is not set.
-		ev = PlayerPrefs.GetInt ("engineV");
-		volumeFactor = ev;
+		savedEngineVolume = PlayerPrefs.GetInt ("engineV");
+		volumeFactor = savedEngineVolume;
 
 		volumeControl (1);
 
@@ -29,11 +29,11 @@ public class UISoundManager : MonoBehaviour {
     /// <summary>
     /// An argument of 0 gives a low engine volume of 0.05; any other value gives 0.3.
     /// </summary>
-    public static void volumeControl(int a)
+    public static void volumeControl(int level)
     {
         
 
-        if (a == 0)
+        if (level == 0)
         {
             engineVol = 0.05f;
 
