@@ -49,8 +49,8 @@ public class AssetInstaller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Divisors for the download count label, picked by the stored "DownloadRange" index; 1, 2 and
-    /// 3 map to K, M and B.
+    /// Divisors for the download count label, picked by the stored "DownloadRange" index; 0, 1 and
+    /// 2 map to K, M and B.
     /// </summary>
     public int[] downloadrange = new int[] { 1000, 1000000, 1000000000 };
     public string[] downloadrangeText = new string[] { "K", "M", "B" };
