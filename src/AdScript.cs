@@ -123,7 +123,7 @@ public class AdScript : MonoBehaviour {
 			banner.Hide ();
 		} catch (Exception e) {
 			// Ad errors are reported and swallowed so callers keep running.
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class AdScript : MonoBehaviour {
 		try {
 			banner.Show ();
 		} catch (Exception e) {
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 
@@ -154,7 +154,7 @@ public class AdScript : MonoBehaviour {
 			banner.Refresh ();
 
 		} catch (Exception e) {
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 
@@ -174,7 +174,7 @@ public class AdScript : MonoBehaviour {
 		try {
 			SA.Pattern.Singleton<AndroidAdMobController>.Instance.ShowInterstitialAd();
 		} catch (Exception e) {
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 }

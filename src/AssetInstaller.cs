@@ -73,7 +73,7 @@ public class AssetInstaller : MonoBehaviour {
         AssetClass(Assets);
 
         if (Assets.assetType == AssetBundleType.engine)
-            Asset_name.text = string.Empty + AssetName.ToString().ToUpper();
+            Asset_name.text = string.Empty + AssetName.ToUpper();
         else
             Asset_name.text = string.Empty + AssetName;
 

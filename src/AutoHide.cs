@@ -20,7 +20,7 @@ public class AutoHide : MonoBehaviour {
 			isSidebarHiding = false;
 			sidebarcount = 1;
 		} catch (Exception e) {
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 	
@@ -41,7 +41,7 @@ public class AutoHide : MonoBehaviour {
 				StartCoroutine(HideSideBar());
 			}			
 		} catch (Exception e) {
-			FeatureManager.handleException (e.StackTrace.ToString());
+			FeatureManager.handleException (e.StackTrace);
 		}
 	}
 

@@ -219,7 +219,7 @@ public class CareerLevelSelections : MonoBehaviour {
 
         // time and weather values index the five-entry arrays, so they must stay between 0 and 4.
         timeValues.text = string.Empty + time[levels[index].time];
-        timeValues.text = SelectLanguage.messageTranslate(timeValues.text.ToString());
+        timeValues.text = SelectLanguage.messageTranslate(timeValues.text);
         weatherImages.sprite = weather[levels[index].weather];
         numofCars.text = string.Empty + levels[index].number_of_cars;
         Game.gameData = levels[index];
@@ -272,7 +272,7 @@ public class CareerLevelSelections : MonoBehaviour {
         bottomBar.select.SetActive(true);
         bottomBar.bottomBarText.gameObject.SetActive(true);
         bottomBar.bottomBarText.text = "LEVEL SELECTION";
-        bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text.ToString());
+        bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text);
 
         // Only 1 means download; any other value shows Select or LOCKED depending on the level's
         // unlock flag.
@@ -282,19 +282,19 @@ public class CareerLevelSelections : MonoBehaviour {
 
             if (PlayerPrefs.GetInt("ChapterLevelUnlock" + Game.chapter + Game.chapter_Level) == 1) {
                 bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Select";
-                bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+                bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
                 bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
                 bottomBar.select.GetComponent<Button>().onClick.AddListener(delegate {
                     Begin();
                 });
             } else {
                 bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "LOCKED";
-                bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+                bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
                 bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             }
         } else {
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Download";
-            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
             bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             // With Islocal 1 this is always index 0, the first missing item.
             int j = Islocal - 1;

@@ -239,7 +239,7 @@ public class CareerSelectionMenu : MonoBehaviour
             bottomBar.select.SetActive(true);
             progressbarParent.SetActive(true);
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Select";
-            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
             bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             MenuITS.uiManager.CareerLevelSelections.Chapter = chapter[temp];
             MenuITS.uiManager.CareerLevelSelections.CurrentChapter = temp;
@@ -254,7 +254,7 @@ public class CareerSelectionMenu : MonoBehaviour
             bottomBar.select.SetActive(true);
             progressbarParent.SetActive(true);
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Select";
-            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
 
             bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             MenuITS.uiManager.CareerLevelSelections.Chapter = chapter[temp];
@@ -269,7 +269,7 @@ public class CareerSelectionMenu : MonoBehaviour
         {
             bottomBar.select.SetActive(true);
             bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = "Download";
-            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+            bottomBar.select.transform.FindChild("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
             progressbarParent.SetActive(false);
             bottomBar.select.GetComponent<Button>().onClick.RemoveAllListeners();
             bottomBar.select.GetComponent<Button>().onClick.AddListener(() => { DownloadPreviewBtn(temp); });
@@ -349,7 +349,7 @@ public class CareerSelectionMenu : MonoBehaviour
         bottomBar.select.SetActive(true);
         bottomBar.bottomBarText.gameObject.SetActive(true);
         bottomBar.bottomBarText.text = "CHAPTER SELECTION";
-        bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text.ToString());
+        bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text);
     }
     /// <summary>
     /// Listeners are removed first so a second press during the menu change cannot fire this again.

@@ -278,7 +278,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = "Select";
 			bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			bottomBar.select.GetComponent<Button> ().onClick.AddListener (() => SelectBtn ());
-			bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+			bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
 			turnOffCompartments ();
 			if (compartments [currentBtn]) {
 				compartments [currentBtn].SetActive (true);
@@ -287,7 +287,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 		} else {
 			if (MenuITS.assetBundleDownload.checkIfLocal (CoachInfo.coachClass [currentBtn].GetComponent<AssetBundleClass> ()) == true) {
 				bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = "Select";
-				bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+				bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
 				bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 				bottomBar.select.GetComponent<Button> ().onClick.AddListener (() => SelectBtn ());
 				turnOffCompartments ();
@@ -297,7 +297,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 				preview.SetActive (false);
 			} else {
 				bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = "Download";
-				bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text.ToString());
+				bottomBar.select.transform.FindChild ("label").GetComponent<Text>().text = SelectLanguage.messageTranslate(bottomBar.select.transform.FindChild("label").GetComponent<Text>().text);
 				bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 				bottomBar.select.GetComponent<Button> ().onClick.AddListener (() => DownloadPreviewBtn ());
 				turnOffCompartments ();
@@ -334,7 +334,7 @@ public class CoachSelectionMenu : MonoBehaviour {
 		bottomBar.select.SetActive(false);
 		bottomBar.bottomBarText.gameObject.SetActive(true);
 		bottomBar.bottomBarText.text = "COACH SELECTION";
-		bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text.ToString());
+		bottomBar.bottomBarText.text = SelectLanguage.messageTranslate(bottomBar.bottomBarText.text);
 
 		previewButton.GetComponent<Button> ().onClick.RemoveAllListeners ();
 		previewButton.GetComponent<Button> ().onClick.AddListener (() => DownloadPreviewBtn ());

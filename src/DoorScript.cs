@@ -39,7 +39,7 @@ public class DoorScript : MonoBehaviour {
 			// later frames of the routine are not.
 			StartCoroutine(OpenDoorRoutine());
 		}catch(System.Exception e){
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 	}
 
@@ -47,7 +47,7 @@ public class DoorScript : MonoBehaviour {
 		try{
 			StartCoroutine(CloseDoorRoutine());
 		}catch(System.Exception e){
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 	}
 

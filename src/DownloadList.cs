@@ -225,7 +225,7 @@ public class DownloadList : MonoBehaviour
 	{
 		AssetName = null;
 		if (assets.assetType == AssetBundleType.engine) {
-			AssetName = assets.GetComponent<EngineClass> ().nameValue.ToString ().ToUpper ();
+			AssetName = assets.GetComponent<EngineClass> ().nameValue.ToUpper ();
 			Debug.Log ("" + AssetName);
 		} else if (assets.assetType == AssetBundleType.coach) {
 			AssetName = assets.GetComponent<CoachClass> ().nameValue;

@@ -202,7 +202,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 					SelectBtn ();
 				});
 			//text lang change
-			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text.ToString ());
+			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text);
 			turnOffEngines ();
 
 			if (engines [currentBtn]) {
@@ -213,7 +213,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 		} else {
 			if(MenuITS.assetBundleDownload.checkIfLocal(engineinfo.engineClass[currentBtn].GetComponent<AssetBundleClass>())){
 				bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = "Select";
-				bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text.ToString ());
+				bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text);
 				bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 				bottomBar.select.GetComponent<Button> ().onClick.AddListener (delegate() {
 					SelectBtn ();
@@ -227,7 +227,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 			}
 			else{
 			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = "Download";
-			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text.ToString ());
+			bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text = SelectLanguage.messageTranslate (bottomBar.select.transform.FindChild ("label").GetComponent<Text> ().text);
 			bottomBar.select.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			bottomBar.select.GetComponent<Button> ().onClick.AddListener (delegate() {
 				DownloadPreviewBtn ();
@@ -266,7 +266,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 		bottomBar.select.SetActive(false);
 		bottomBar.bottomBarText.gameObject.SetActive (true);
 		bottomBar.bottomBarText.text = "ENGINE SELECTION";
-		bottomBar.bottomBarText.text = SelectLanguage.messageTranslate (bottomBar.bottomBarText.text.ToString ());
+		bottomBar.bottomBarText.text = SelectLanguage.messageTranslate (bottomBar.bottomBarText.text);
 
 		//because this is a different button. Hence the listening of different button
 		previewButton.GetComponent<Button> ().onClick.RemoveAllListeners ();

@@ -73,7 +73,7 @@ public class HumanMovement : MonoBehaviour {
         }
         catch(Exception e)
         {
-            FeatureManager.handleException(e.StackTrace.ToString());
+            FeatureManager.handleException(e.StackTrace);
         }
         
     }
@@ -112,7 +112,7 @@ public class HumanMovement : MonoBehaviour {
         }
         catch(Exception e)
         {
-            FeatureManager.handleException(e.StackTrace.ToString());
+            FeatureManager.handleException(e.StackTrace);
         }
     }
 
@@ -148,7 +148,7 @@ public class HumanMovement : MonoBehaviour {
         }
         catch(Exception e)
         {
-            FeatureManager.handleException(e.StackTrace.ToString());
+            FeatureManager.handleException(e.StackTrace);
         }
     }
 

@@ -38,7 +38,7 @@ public class Lightning : MonoBehaviour {
 		}
 		catch (Exception exc)
 		{
-			FeatureManager.handleException(exc.StackTrace.ToString());
+			FeatureManager.handleException(exc.StackTrace);
 		}
 	}
 
@@ -102,7 +102,7 @@ public class Lightning : MonoBehaviour {
 		}
 		catch (Exception exc)
 		{
-			FeatureManager.handleException(exc.StackTrace.ToString());
+			FeatureManager.handleException(exc.StackTrace);
 		}
 	}
 

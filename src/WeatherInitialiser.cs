@@ -25,7 +25,7 @@ public class WeatherInitialiser : MonoBehaviour
 		try {
 			StartCoroutine (Init());
 		} catch (System.Exception e) {
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 	}
 
@@ -73,7 +73,7 @@ public class WeatherInitialiser : MonoBehaviour
 			rainOutside.SetActive(false);
 			
 		} catch (System.Exception e) {
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 		
 		// weatherInit runs before timeInit so the time of day can override the ambient light and
@@ -93,7 +93,7 @@ public class WeatherInitialiser : MonoBehaviour
 				StartCoroutine(boundCheck());
 			}
 		} catch (System.Exception e) {
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 	}
 	
@@ -328,7 +328,7 @@ public class WeatherInitialiser : MonoBehaviour
 			}
 			
 		} catch (System.Exception e) {
-			FeatureManager.handleException(e.StackTrace.ToString());
+			FeatureManager.handleException(e.StackTrace);
 		}
 		
 	}
