@@ -103,15 +103,13 @@ public class AdScript : MonoBehaviour {
 	}
 
 	public void RequestBanner() {
-		string output=adUnitIDCollection [AdScript.game, 0];
 		// The controller is initialised with the banner ID before the banner is created.
-		SA.Pattern.Singleton<AndroidAdMobController>.Instance.Init(output);
+		SA.Pattern.Singleton<AndroidAdMobController>.Instance.Init(adUnitIDCollection [AdScript.game, 0]);
 		banner = SA.Pattern.Singleton<AndroidAdMobController>.Instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);	
 	}
 
 	public void RequestInterstitial() {
-		string output=adUnitIDCollection [AdScript.game, 1];
-		SA.Pattern.Singleton<AndroidAdMobController>.Instance.SetInterstisialsUnitID (output);
+		SA.Pattern.Singleton<AndroidAdMobController>.Instance.SetInterstisialsUnitID (adUnitIDCollection [AdScript.game, 1]);
 	}
 
 	public void createAdRequestAndroid() {

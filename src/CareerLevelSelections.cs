@@ -126,8 +126,7 @@ public class CareerLevelSelections : MonoBehaviour {
     }
 
     public void LevelsScreen() {
-        int ChapterNumofLevels = Chapter.transform.childCount;
-        totalbuttons = ChapterNumofLevels;
+        totalbuttons = Chapter.transform.childCount;
         levels = new GameData[totalbuttons];
         for (int i = 0; i < totalbuttons; i++) {
             // Level objects must be children named "level1", "level2" and so on, matching the

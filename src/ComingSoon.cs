@@ -33,10 +33,9 @@ public class ComingSoonFeature : MonoBehaviour {
 				ComingSoonData csd = new ComingSoonData();
 				yield return GameDetails;
 
-				string DetailsString = GameDetails.text;
 				// All fields are read from the first ';' segment only. Any other segments are kept
 				// in details but not parsed.
-				details = DetailsString.Split(';');
+				details = GameDetails.text.Split(';');
 
 				csd.id = getDataValue(details[0], "ID:");
 				csd.name = getDataValue(details[0], "NAME:");

@@ -103,8 +103,7 @@ public class LoadRouteAssets : MonoBehaviour
 
 
 		// Weather setup is instantiated last and published through Game.weatherInitialiser.
-		GameObject tempWeatherInitialiser = Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject);
-		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
+		Game.weatherInitialiser = Instantiate(assets.transform.FindChild("WeatherInitialiser").gameObject).GetComponent<WeatherInitialiser>();
 		yield return null;
 	}
 
