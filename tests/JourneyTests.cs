@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The journey menus (issue 4) on a new device, with the route that comes with the game (401, the
+// The journey menus on a new device, with the route that comes with the game (401, the
 // North Line, stations 1 to 4 through the Cikampek junction); its language is chosen.
 public class JourneyTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The menu's start-up (issue 3): language, main menu, exit dialog, rating prompts, options, ads.
+// The menu's start-up: language, main menu, exit dialog, rating prompts, options, ads.
 public class MenuTests
 {
 	static void Has(string text, string part) { Assert.Contains(part, text); }

@@ -26,7 +26,7 @@ static class ServerStandIn
 	}
 }
 
-// The store and downloads (issue 5): store list, install, update, delete, download list, items
+// The store and downloads: store list, install, update, delete, download list, items
 // loaded from this device, the start-up update check, coming soon and credits.
 public class StoreTests
 {

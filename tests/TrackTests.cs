@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The track scene (issues 6 and 7) on route 401 (stations 1 and 2), which comes with the game.
+// The track scene on route 401 (stations 1 and 2), which comes with the game.
 public class TrackTests
 {
 	static string Root
@@ -75,7 +75,7 @@ public class TrackTests
 
 	static void Near(float expected, float actual) { Assert.InRange(actual, expected - 0.01f, expected + 0.01f); }
 
-	// Issue 6, job 1: play now on the shipped route loads its parts by the graphics level and
+	// Play now on the shipped route loads its parts by the graphics level and
 	// its weather last; the loading screen's copy is on the scene's Canvas until then.
 	[Fact]
 	public void PlayNowLoadsTheRoute()
@@ -98,7 +98,7 @@ public class TrackTests
 		Assert.DoesNotContain("LoadingScreenGame", scene);
 	}
 
-	// Issue 6, job 2: engine then coaches at 70/20/10 between their points on the platform's
+	// Engine then coaches at 70/20/10 between their points on the platform's
 	// spline, ahead of the platform by two units; lights on only at night.
 	[Fact]
 	public void TrainStandsAtTheStartPlatform()
@@ -143,7 +143,7 @@ public class TrackTests
 		Assert.NotNull(Game.playerTrainManager.soundManager.engine);
 	}
 
-	// Issue 6, job 3: the HUD's layout follows the screen's aspect.
+	// The HUD's layout follows the screen's aspect.
 	[Fact]
 	public void HudFollowsTheScreenAspect()
 	{
@@ -163,7 +163,7 @@ public class TrackTests
 		finally { Environment.SetEnvironmentVariable("SCREEN_WIDTH", null); }
 	}
 
-	// Issue 6, job 4: throttle and brake move and stop the train; the emergency brake acts only
+	// Throttle and brake move and stop the train; the emergency brake acts only
 	// above speed 10.
 	[Fact]
 	public void ThrottleBrakeAndEmergencyBrake()
@@ -188,7 +188,7 @@ public class TrackTests
 		Assert.Equal(stopped, Distances()[0]);
 	}
 
-	// Issue 6, job 5: the camera button cycles the enabled cameras when more than two are on; the
+	// The camera button cycles the enabled cameras when more than two are on; the
 	// cabin and head lights toggle, their buttons green while on.
 	[Fact]
 	public void CamerasAndLights()
@@ -214,7 +214,7 @@ public class TrackTests
 		}
 	}
 
-	// Issue 6, job 6: reverse puts the engine at the far end with the coaches behind it again.
+	// Reverse puts the engine at the far end with the coaches behind it again.
 	[Fact]
 	public void ReverseTurnsTheTrainRound()
 	{
@@ -252,7 +252,7 @@ public class TrackTests
 		for (int i = 1; i < d.Length; i++) Near(f[0] - (d[0] - d[i]), f[i]);
 	}
 
-	// Issue 6, job 7: the horn sounds while its button is held.
+	// The horn sounds while its button is held.
 	[Fact]
 	public void HornSoundsWhilePressed()
 	{
@@ -268,7 +268,7 @@ public class TrackTests
 		Assert.False(sound.isPlaying);
 	}
 
-	// Issue 7, job 1: each weather and time sets the sky, fog, ambient light, sun and tree tint.
+	// Each weather and time sets the sky, fog, ambient light, sun and tree tint.
 	[Fact]
 	public void WeatherAndTimeSetTheScene()
 	{
@@ -323,7 +323,7 @@ public class TrackTests
 		Assert.All(strikes, n => Assert.InRange(n, 1, sun.GetComponent<Lightning>().MaxLightningFlashes));
 	}
 
-	// Issue 7, job 2: track loops follow speed, the engine follows the throttle, brake noise only
+	// Track loops follow speed, the engine follows the throttle, brake noise only
 	// while moving; paused, the listener is silent and the last loop plays.
 	[Fact]
 	public void TrainSoundsFollowTheDrive()
@@ -349,7 +349,7 @@ public class TrackTests
 		Assert.Equal(1, s.TrackSounds[6].volume);
 	}
 
-	// Issue 7, job 3: 10 or 11 people idle, walk and sit at distinct points; L boards them and
+	// 10 or 11 people idle, walk and sit at distinct points; L boards them and
 	// hides them after five seconds; a second L does nothing.
 	[Fact]
 	public void PassengersBoardOnL()
@@ -408,7 +408,7 @@ public class TrackTests
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
-	// Issue 7, job 5: signals start red and tell their listeners every 1.5 to 3.2 s; a signal that
+	// Signals start red and tell their listeners every 1.5 to 3.2 s; a signal that
 	// the train crosses, with nothing subscribed, turns red.
 	[Fact]
 	public void SignalsBroadcastAndTurnRedWhenCrossed()
@@ -431,7 +431,7 @@ public class TrackTests
 		Assert.Equal(SignalState.Green, home.state);
 	}
 
-	// Issue 7, job 6: the side bar hides after 400 frames without a touch at the left edge and
+	// The side bar hides after 400 frames without a touch at the left edge and
 	// comes back on one; the cab camera turns with a drag, within its limits; the station's
 	// announcement repeats.
 	[Fact]
@@ -460,7 +460,7 @@ public class TrackTests
 		Assert.InRange(plays, 3, 4);
 	}
 
-	// Issue 7, job 6: the engine preview spins under the menu camera's trainPosition.
+	// The engine preview spins under the menu camera's trainPosition.
 	[Fact]
 	public void MenuPreviewSpins()
 	{
